@@ -1,0 +1,21 @@
+using PostSharp.Patterns.Contracts;
+using Lannera.VSPlugin.Core.Contracts.DTO;
+using Lannera.VSPlugin.Core.Contracts.Infrastructure;
+using Lannera.VSPlugin.Core.Contracts.Services;
+using Lannera.VSPlugin.Core.Source.Aspects;
+using Lannera.VSPlugin.Core.Source.ViewModels.BaseWizzard;
+using System;
+using System.ComponentModel;
+
+namespace Lannera.VSPlugin.Core.Source.ViewModels.WorkspaceWizard
+{
+    public class WorkspaceWizardViewModel : WizardBaseViewModel
+    {
+        public string Name { get; set; }
+        public string Description { get; set; }
+        public string Version { get; set; }
+
+        [NotifyPropertyChanged]
+        public bool AddSdkToWorkspace { get; set; } = true;
+    }
+}

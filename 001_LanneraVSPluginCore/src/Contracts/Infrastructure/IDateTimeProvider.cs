@@ -1,0 +1,9 @@
+using System;
+
+namespace Lannera.VSPlugin.Core.Contracts.Infrastructure
+{
+    public interface IDateTimeProvider
+    {
+        DateTime GetCurrentDateTime();
+    }
+}

@@ -1,0 +1,6 @@
+namespace Lannera.VSPlugin.Core.Source.Services.Tern.DTO {
+    
+    public class ReturnItem {
+        public string Type { get; set; }
+    }
+}

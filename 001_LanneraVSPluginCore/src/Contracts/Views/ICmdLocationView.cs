@@ -1,0 +1,7 @@
+namespace Lannera.VSPlugin.Core.Contracts.Views
+{
+    public interface ICmdLocationView
+    {
+        bool ShowForm();
+    }
+}

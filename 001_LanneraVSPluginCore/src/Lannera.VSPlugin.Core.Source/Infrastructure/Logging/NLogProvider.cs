@@ -1,0 +1,19 @@
+using System;
+using NLog;
+using Lannera.VSPlugin.Core.Contracts.Infrastructure;
+
+namespace Lannera.VSPlugin.Core.Source.Infrastructure.Logging
+{
+    public class NLogProvider : ILoggerProvider
+    {
+        public ILogger GetLogger(Type parentType)
+        {
+            return GetLogger(parentType.FullName);
+        }
+
+        public ILogger GetLogger(string name)
+        {
+            return new NLogAdapter(LogManager.GetLogger(name));
+        }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Lannera.VSPlugin.Core.Source.Services.Tern.DTO
+{
+    class NamespaceResponse
+    {
+        public string Namespace;
+    }
+}

@@ -1,0 +1,7 @@
+namespace Lannera.VSPlugin.Core.Contracts.VisualStudio
+{
+    public interface IMessageBox
+    {
+        void ShowMessage(string message);
+    }
+}

@@ -1,0 +1,10 @@
+namespace Lannera.VSPlugin.Core.Contracts.VisualStudio
+{
+    public interface IProjectItem
+    {
+        IProject ContainingProject { get; }
+        string FullName { get; }
+
+        void Delete();
+    }
+}

@@ -1,0 +1,12 @@
+namespace Lannera.VSPlugin.Core.Source.Domain
+{
+    public enum DataTypeJs
+    {
+        auto,
+        boolean,
+        date,
+        @float,
+        @int,
+        @string
+    }
+}

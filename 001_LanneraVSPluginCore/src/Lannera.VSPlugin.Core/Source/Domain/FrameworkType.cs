@@ -1,0 +1,8 @@
+namespace Lannera.VSPlugin.Core.Source.Domain
+{
+    public enum FrameworkType
+    {
+        Ext,
+        Touch
+    }
+}

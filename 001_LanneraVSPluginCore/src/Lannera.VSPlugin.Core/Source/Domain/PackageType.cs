@@ -1,0 +1,9 @@
+namespace Lannera.VSPlugin.Core.Source.Domain
+{
+    public enum PackageType
+    {
+        Theme,
+        Code,
+        Locale
+    }
+}

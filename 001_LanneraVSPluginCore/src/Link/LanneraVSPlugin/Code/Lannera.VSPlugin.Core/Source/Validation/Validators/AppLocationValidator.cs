@@ -1,0 +1,34 @@
+using System.ComponentModel.DataAnnotations;
+using PostSharp.Patterns.Model;
+using PostSharp.Patterns.Threading;
+using Lannera.VSPlugin.Core.Contracts.Infrastructure;
+using Lannera.VSPlugin.Core.Contracts.Services;
+
+namespace Lannera.VSPlugin.Core.Source.Validation {
+    public sealed class AppLocationValidator : ValidationAttribute {
+        private IExtService _extService { get; set; }
+
+        private IFileManager _fileManager { get; set; }
+
+        public override bool IsValid(object value) {
+            if (value == null) {
+                return true;
+            }
+
+            var workingPath = value.ToString();
+
+            if (string.IsNullOrEmpty(workingPath)) {
+                return true;
+            }
+
+            ErrorMessage = Resources.Errors.AppsCanNotBeNested;
+            var appPath = _fileManager.GetParentDirectory(workingPath);
+
+            if (_extService.GetAppDirectory(appPath) != null) {
+                return false;
+            }
+
+            return true;
+        }
+    }
+}
