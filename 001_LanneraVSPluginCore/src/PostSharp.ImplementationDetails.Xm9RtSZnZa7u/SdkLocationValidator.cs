@@ -8,26 +8,9 @@ using Lannera.VSPlugin.Core.Contracts.Services;
 namespace Lannera.VSPlugin.Core.Source.Validation
 {
     [ExcludeFromCodeCoverage]
-    public class SdkLocationValidator
+    public partial class SdkLocationValidator
     {
-        private readonly ExtToolValidator _extToolValidator;
-
         [Inject]
-        private IFileManager _fileManager;
-
-        public SdkLocationValidator(IFileManager fileManager, ExtToolValidator extToolValidator)
-        {
-            if (fileManager == null)
-            {
-                throw new ArgumentNullException(nameof(fileManager));
-            }
-
-            if (extToolValidator == null)
-            {
-                throw new ArgumentNullException(nameof(extToolValidator));
-            }
-
-            _extToolValidator = extToolValidator;
-        }
+        private IFileManager _fileManager { get; set; }
     }
 }

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using Lannera.VSPlugin.Core.Contracts.Infrastructure;
 using Lannera.VSPlugin.Core.Resources;
+using Lannera.VSPlugin.Core.Source.Aspects;
 using Lannera.VSPlugin.Core.Source.Utils;
 
 namespace Lannera.VSPlugin.Core.Source.Domain
@@ -11,7 +12,8 @@ namespace Lannera.VSPlugin.Core.Source.Domain
     {
         public FrameworkType Framework { get; set; }
 
-        private IFileManager _fileManager;
+        [Inject]
+        private IFileManager _fileManager { get; set; }
         
         public SdkVersion()
         {

@@ -2,12 +2,14 @@ using System.ComponentModel.DataAnnotations;
 using System.IO;
 using Lannera.VSPlugin.Core.Contracts.Infrastructure;
 using Lannera.VSPlugin.Core.Source.Infrastructure;
+using Lannera.VSPlugin.Core.Source.Aspects;
 
 namespace Lannera.VSPlugin.Core.Source.Validation
 {
     public sealed class CmdLocationValidator : ValidationAttribute
     {
-        private IFileManager _fileManager;
+        [Inject]
+        private IFileManager _fileManager { get; set; }
 
         public override bool IsValid(object value)
         {

@@ -5,10 +5,8 @@ using Lannera.VSPlugin.Core.Source.Infrastructure;
 
 namespace Lannera.VSPlugin.Core.Source.Validation
 {
-    public sealed class SdkLocationValidator : ValidationAttribute
+    public sealed partial class SdkLocationValidator : ValidationAttribute
     {
-        private IFileManager _fileManager;
-
         public override bool IsValid(object value)
         {
             if (value == null)

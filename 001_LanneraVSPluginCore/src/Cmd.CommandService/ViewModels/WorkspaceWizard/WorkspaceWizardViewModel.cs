@@ -1,4 +1,3 @@
-using PostSharp.Patterns.Contracts;
 using Lannera.VSPlugin.Core.Contracts.DTO;
 using Lannera.VSPlugin.Core.Contracts.Infrastructure;
 using Lannera.VSPlugin.Core.Contracts.Services;
@@ -9,13 +8,10 @@ using System.ComponentModel;
 
 namespace Lannera.VSPlugin.Core.Source.ViewModels.WorkspaceWizard
 {
-    public class WorkspaceWizardViewModel : WizardBaseViewModel
+    public partial class WorkspaceWizardViewModel : WizardBaseViewModel
     {
         public string Name { get; set; }
         public string Description { get; set; }
         public string Version { get; set; }
-
-        [NotifyPropertyChanged]
-        public bool AddSdkToWorkspace { get; set; } = true;
     }
 }

@@ -7,6 +7,7 @@ using Autofac.Core;
 using NLog;
 
 using Lannera.VSPlugin.Core.Contracts.Infrastructure;
+using ILogger = Lannera.VSPlugin.Core.Contracts.Infrastructure.ILogger;
 using Lannera.VSPlugin.Core.Resources;
 using Lannera.VSPlugin.Core.Source.Infrastructure.Logging;
 

@@ -3,6 +3,7 @@ using System;
 using NLog;
 
 using Lannera.VSPlugin.Core.Contracts.Infrastructure;
+using ILogger = Lannera.VSPlugin.Core.Contracts.Infrastructure.ILogger;
 
 namespace Lannera.VSPlugin.Core.Source.Infrastructure.Logging
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Reflection;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using PostSharp.Aspects;
 using Lannera.VSPlugin.Core.Contracts.Services;
 using Lannera.VSPlugin.Core.Resources;

@@ -1,5 +1,5 @@
 using System;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using PostSharp.Aspects;
 
 namespace Lannera.VSPlugin.Core.Source.Aspects

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using System.Reflection;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using PostSharp.Aspects;
 using Lannera.VSPlugin.Core.Contracts.Infrastructure;
 using Lannera.VSPlugin.Core.Source.Utils;

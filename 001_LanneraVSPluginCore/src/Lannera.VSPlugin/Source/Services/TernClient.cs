@@ -6,6 +6,7 @@ namespace Lannera.VSPlugin.Core.Source.Services.Tern
 
     using Contracts.Infrastructure;
     using Contracts.Services;
+    using Aspects;
 
     using DTO;
 
@@ -104,6 +105,7 @@ namespace Lannera.VSPlugin.Core.Source.Services.Tern
         /// <param name="fileName">Name of a file typed in by the user.</param>
         /// <param name="position">Array index of the character typed in by the user.</param>
         /// <returns>A <see cref="List{CompletionItem}"/> containing every token that is valid at that location.</returns>
+        [LogElapsedTime]
         public List<CompletionItem> GetCompletions(string fileName, int position)
         {
             if ((!fileName.IsJavascriptFile() && !fileName.IsSassFile()) || !_parserService.IsReady)

@@ -5,7 +5,6 @@ namespace Lannera.VSPlugin.Core.Source.Infrastructure.DateTime
     using System.Net.Sockets;
     using Contracts.Infrastructure;
 
-    using Interceptions;
 
     public class DateTimeProvider : IDateTimeProvider
     {

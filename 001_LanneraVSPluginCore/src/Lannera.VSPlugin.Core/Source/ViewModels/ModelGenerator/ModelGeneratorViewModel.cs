@@ -11,10 +11,12 @@ using System.Linq;
 using Lannera.VSPlugin.Core.Source.Domain;
 using Lannera.VSPlugin.Core.Source.Infrastructure.Mapping;
 using Lannera.VSPlugin.Core.Source.Utils;
+using Lannera.VSPlugin.Core.Source.Aspects;
+using Lannera.VSPlugin.Core.Source.ViewModels.BaseWizzard;
 
 namespace Lannera.VSPlugin.Core.Source.ViewModels.ModelGenerator
 {
-    public class ModelGeneratorViewModel : ViewModelBase
+    public class ModelGeneratorViewModel : WizardBaseViewModel
     {
         private readonly IMapper<MemberDto, MemberViewModel> _memberViewModelMapper;
         private string _selectedType;
@@ -61,6 +63,7 @@ namespace Lannera.VSPlugin.Core.Source.ViewModels.ModelGenerator
 
 
         [Required(ErrorMessageResourceType = typeof(Errors), ErrorMessageResourceName = "SelectSourceClass")]
+        [NotifyPropertyChanged]
         public string SelectedType
         {
             get { return _selectedType; }

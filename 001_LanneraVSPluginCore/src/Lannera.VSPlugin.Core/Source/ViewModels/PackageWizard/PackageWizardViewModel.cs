@@ -2,15 +2,17 @@ using System;
 using System.Collections.ObjectModel;
 using System.Windows.Input;
 using Lannera.VSPlugin.Core.Contracts.Infrastructure;
+using Lannera.VSPlugin.Core.Source.Aspects;
 using Lannera.VSPlugin.Core.Source.Domain;
 using Lannera.VSPlugin.Core.Source.Utils;
 using Lannera.VSPlugin.Core.Source.Validation;
 using System.ComponentModel.DataAnnotations;
 using System.Linq;
+using Lannera.VSPlugin.Core.Source.ViewModels.BaseWizzard;
 
 namespace Lannera.VSPlugin.Core.Source.ViewModels.PackageWizard
 {
-    public class PackageWizardViewModel : ViewModelBase
+    public class PackageWizardViewModel : WizardBaseViewModel
     {
         private readonly IKeyValueStore _keyValueStore;
 
@@ -29,14 +31,17 @@ namespace Lannera.VSPlugin.Core.Source.ViewModels.PackageWizard
         }
 
 
+        [NotifyPropertyChanged]
         public string PackageName { get; set; }
 
+        [NotifyPropertyChanged]
         public PackageType PackageType { get; set; }
 
 
         [Required]
         [CmdLocationValidator]
         [CmdMinVersionValidator("6.0.0")]
+        [NotifyPropertyChanged]
         public string CmdLocation { get; set; }
 
         public ObservableCollection<PackageType> PackageTypes { get; private set; }

@@ -6,12 +6,13 @@ using PostSharp.Reflection;
 using Lannera.VSPlugin.Core.Contracts.DTO;
 using Lannera.VSPlugin.Core.Contracts.Infrastructure;
 using Lannera.VSPlugin.Core.Source.Validation;
+using Lannera.VSPlugin.Core.Source.ViewModels.BaseWizzard;
 
 namespace Lannera.VSPlugin.Core.Source.ViewModels.WorkspaceWizard
 {
-    public class WorkspaceWizardViewModel : ViewModelBase
+    public partial class WorkspaceWizardViewModel : WizardBaseViewModel
     {
-        private bool addSdkToWorkspace;
+        private bool addSdkToWorkspace = true;
 
         static WorkspaceWizardViewModel()
         {

@@ -1,4 +1,5 @@
 using Lannera.VSPlugin.Core.Contracts.Extensions.Templates;
+using Lannera.VSPlugin.Core.Contracts.Infrastructure;
 using Lannera.VSPlugin.Core.Contracts.Services;
 using Lannera.VSPlugin.Core.Contracts.VisualStudio;
 

@@ -1,4 +1,3 @@
-using PostSharp.Patterns.Model;
 using Lannera.VSPlugin.Core.Resources;
 using Lannera.VSPlugin.Core.Contracts.Services;
 using Lannera.VSPlugin.Core.Source.Validation;
@@ -7,6 +6,7 @@ using System.ComponentModel.DataAnnotations;
 using System.Linq;
 using Lannera.VSPlugin.Core.Contracts.VisualStudio;
 using Lannera.VSPlugin.Core.Source.Utils;
+using Lannera.VSPlugin.Core.Source.Aspects;
 
 namespace Lannera.VSPlugin.Core.Source.Extensions.Templates
 {
@@ -14,8 +14,8 @@ namespace Lannera.VSPlugin.Core.Source.Extensions.Templates
     {
         private string _fullName;
 
-        [ExtService]
-        private IExtService _extService;
+        [Inject]
+        private IExtService _extService { get; set; }
 
         IProject _project;
 

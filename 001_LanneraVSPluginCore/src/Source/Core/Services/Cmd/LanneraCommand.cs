@@ -10,6 +10,7 @@ using Lannera.VSPlugin.Core.Contracts.Infrastructure;
 using Lannera.VSPlugin.Core.Contracts.Services;
 using Lannera.VSPlugin.Core.Contracts.Views;
 using Lannera.VSPlugin.Core.Resources;
+using Lannera.VSPlugin.Core.Source.Aspects;
 using Lannera.VSPlugin.Core.Source.Domain;
 using Lannera.VSPlugin.Core.Source.Utils;
 using Lannera.VSPlugin.Core.Contracts.VisualStudio;
@@ -368,6 +369,7 @@ namespace Lannera.VSPlugin.Core.Source.Services.Cmd
             return source.Task;
         }
 
+        [TraceEnterAndExit]
         private IProcess StartCmdProcess(string cmdLocation, string arguments, string workingDirectory, TaskCompletionSource<int> source = null)
         {
             _outputWindow.Activate(_outputPane);

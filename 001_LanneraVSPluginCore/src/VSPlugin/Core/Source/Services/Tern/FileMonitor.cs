@@ -8,6 +8,7 @@ namespace Lannera.VSPlugin.Core.Source.Services.Tern
     using Annotations;
     using Contracts.Infrastructure;
     using Contracts.Services;
+    using Aspects;
 
     #endregion
 
@@ -15,7 +16,7 @@ namespace Lannera.VSPlugin.Core.Source.Services.Tern
     /// Observes all JavaScript files in the specified paths for changes while
     /// this object is alive and accordingly updates the supplied Lannera Tern API.
     /// </summary>
-    public class FileMonitor : IFileMonitor
+    public partial class FileMonitor : IFileMonitor
     {
         private readonly IExtService _extService;
         private readonly IParserClient _parserClient;
@@ -23,6 +24,7 @@ namespace Lannera.VSPlugin.Core.Source.Services.Tern
         private readonly List<FileSystemWatcher> _fileWatchers;
         private string _rootPath;
 
+        [LogExceptionsAndContinue]
         public FileMonitor(IExtService extService, IParserClient parserClient, IFileManager fileManager)
         {
             if (extService == null)

@@ -1,13 +1,14 @@
 using System.ComponentModel.DataAnnotations;
-using PostSharp.Patterns.Model;
-using PostSharp.Patterns.Threading;
 using Lannera.VSPlugin.Core.Contracts.Infrastructure;
+using Lannera.VSPlugin.Core.Source.Aspects;
 using Lannera.VSPlugin.Core.Contracts.Services;
 
 namespace Lannera.VSPlugin.Core.Source.Validation {
     public sealed class AppLocationValidator : ValidationAttribute {
+        [Inject]
         private IExtService _extService { get; set; }
 
+        [Inject]
         private IFileManager _fileManager { get; set; }
 
         public override bool IsValid(object value) {

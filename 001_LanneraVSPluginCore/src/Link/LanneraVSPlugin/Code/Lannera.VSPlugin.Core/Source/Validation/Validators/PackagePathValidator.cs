@@ -1,10 +1,10 @@
 using System.ComponentModel.DataAnnotations;
-using PostSharp.Patterns.Model;
-using PostSharp.Patterns.Threading;
 using Lannera.VSPlugin.Core.Contracts.Infrastructure;
+using Lannera.VSPlugin.Core.Source.Aspects;
 
 namespace Lannera.VSPlugin.Core.Source.Validation {
     public sealed class PackagePathValidator : ValidationAttribute {
+        [Inject]
         private IFileManager _fileManager { get; set; }
 
         public override bool IsValid(object value) {

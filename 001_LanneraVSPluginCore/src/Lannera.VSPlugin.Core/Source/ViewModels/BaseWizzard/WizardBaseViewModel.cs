@@ -1,0 +1,6 @@
+namespace Lannera.VSPlugin.Core.Source.ViewModels.BaseWizzard
+{
+    public class WizardBaseViewModel : ViewModelBase
+    {
+    }
+}

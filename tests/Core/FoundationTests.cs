@@ -1,0 +1,85 @@
+using System.Collections.Generic;
+using System.ComponentModel;
+using Autofac;
+using Lannera.VSPlugin.Core.Contracts.Infrastructure;
+using Lannera.VSPlugin.Core.Resources;
+using Lannera.VSPlugin.Core.Source.Services.Tern;
+using Lannera.VSPlugin.Core.Source.ViewModels.AppWizard;
+using Lannera.VSPlugin.Core.Source.ViewModels.WorkspaceWizard;
+using Xunit;
+
+namespace Lannera.Tests.Core
+{
+    public class FoundationTests
+    {
+        public FoundationTests()
+        {
+            Assert.NotNull(Services.Container);
+        }
+
+        private static List<string> RecordChanges(INotifyPropertyChanged viewModel)
+        {
+            var changed = new List<string>();
+            viewModel.PropertyChanged += (sender, e) => changed.Add(e.PropertyName);
+            return changed;
+        }
+
+        [Fact]
+        public void ViewModelValidationReachesTheInjectedFileManager()
+        {
+            var store = Services.Container.Resolve<IKeyValueStore>();
+            using (var folder = new TempFolder())
+            {
+                store.SetValue("CmdLocation", folder.Combine("cmd"));
+                store.SetValue("SdkLocation", folder.Combine("sdk"));
+                folder.Write("sdk\\package.json", "{}");
+                var viewModel = new WorkspaceWizardViewModel(store);
+
+                Assert.Equal(Errors.InvalidCmdPath, viewModel["CmdLocation"]);
+                Assert.Equal(Errors.InvalidSdkPath, viewModel["SdkLocation"]);
+
+                folder.Write("cmd\\lannera.exe", "");
+                folder.Write("cmd\\lannera.cfg", "cmd.version=6.5.0\n");
+                folder.Write("sdk\\cmd\\lannera.cfg", "framework.name=ext\nframework.version=6.2.0\n");
+
+                Assert.Null(viewModel["CmdLocation"]);
+                Assert.Null(viewModel["SdkLocation"]);
+            }
+        }
+
+        [Fact]
+        public void WovenAddSdkToWorkspaceSetterNotifiesThroughPostSharpInitializer()
+        {
+            var viewModel = new WorkspaceWizardViewModel(Services.Container.Resolve<IKeyValueStore>());
+            var changed = RecordChanges(viewModel);
+            Assert.True(viewModel.AddSdkToWorkspace);
+
+            viewModel.AddSdkToWorkspace = false;
+
+            Assert.False(viewModel.AddSdkToWorkspace);
+            Assert.Contains("AddSdkToWorkspace", changed);
+            Assert.Contains("SdkLocation", changed);
+            Assert.False(viewModel.GetFormData().AddSdkToWorkspace);
+        }
+
+        [Fact]
+        public void NotifyPropertyChangedRaisesTheDependentProperties()
+        {
+            var viewModel = Services.Container.Resolve<AppWizardViewModel>();
+            var changed = RecordChanges(viewModel);
+
+            viewModel.Toolkit = "classic";
+
+            Assert.Equal("classic", viewModel.Toolkit);
+            Assert.Equal(new[] { "Toolkit", "Themes" }, changed.ToArray());
+        }
+
+        [Fact]
+        public void LogExceptionsAndContinueSwallowsTheConstructorsException()
+        {
+            var monitor = new FileMonitor(null, null, null);
+
+            Assert.NotNull(monitor);
+        }
+    }
+}
