@@ -1,11 +1,11 @@
 using System.Collections.Generic;
 using System.ComponentModel;
-using Autofac;
 using Lannera.VSPlugin.Core.Contracts.Infrastructure;
 using Lannera.VSPlugin.Core.Resources;
 using Lannera.VSPlugin.Core.Source.Services.Tern;
 using Lannera.VSPlugin.Core.Source.ViewModels.AppWizard;
 using Lannera.VSPlugin.Core.Source.ViewModels.WorkspaceWizard;
+using Lannera.VSPlugin.Wizards.Source;
 using Xunit;
 
 namespace Lannera.Tests.Core
@@ -14,7 +14,7 @@ namespace Lannera.Tests.Core
     {
         public FoundationTests()
         {
-            Assert.NotNull(Services.Container);
+            Assert.NotNull(Services.Get<IKeyValueStore>());
         }
 
         private static List<string> RecordChanges(INotifyPropertyChanged viewModel)
@@ -27,7 +27,7 @@ namespace Lannera.Tests.Core
         [Fact]
         public void ViewModelValidationReachesTheInjectedFileManager()
         {
-            var store = Services.Container.Resolve<IKeyValueStore>();
+            var store = Services.Get<IKeyValueStore>();
             using (var folder = new TempFolder())
             {
                 store.SetValue("CmdLocation", folder.Combine("cmd"));
@@ -50,7 +50,7 @@ namespace Lannera.Tests.Core
         [Fact]
         public void WovenAddSdkToWorkspaceSetterNotifiesThroughPostSharpInitializer()
         {
-            var viewModel = new WorkspaceWizardViewModel(Services.Container.Resolve<IKeyValueStore>());
+            var viewModel = new WorkspaceWizardViewModel(Services.Get<IKeyValueStore>());
             var changed = RecordChanges(viewModel);
             Assert.True(viewModel.AddSdkToWorkspace);
 
@@ -65,7 +65,7 @@ namespace Lannera.Tests.Core
         [Fact]
         public void NotifyPropertyChangedRaisesTheDependentProperties()
         {
-            var viewModel = Services.Container.Resolve<AppWizardViewModel>();
+            var viewModel = Services.Get<AppWizardViewModel>();
             var changed = RecordChanges(viewModel);
 
             viewModel.Toolkit = "classic";
@@ -80,6 +80,16 @@ namespace Lannera.Tests.Core
             var monitor = new FileMonitor(null, null, null);
 
             Assert.NotNull(monitor);
+        }
+
+        [Fact]
+        public void LogExceptionsLogsAndRethrowsWithTheVersions()
+        {
+            var wizard = new ExtViewPackageItemWizard();
+
+            var exception = Assert.Throws<System.NullReferenceException>(() => wizard.ShouldAddProjectItem("View.js"));
+
+            Assert.Equal("1.0", exception.Data["PackageVersion"]);
         }
     }
 }

@@ -10,18 +10,17 @@ using Microsoft.VisualStudio.TemplateWizard;
 
 using PostSharp.Aspects;
 
-using Lannera.VSPlugin.Core.Attributes;
-using Lannera.VSPlugin.Core.Config.Source;
+using Lannera.VSPlugin.Core.Source.Aspects;
 using Lannera.VSPlugin.Core.Contracts.DTO;
 using Lannera.VSPlugin.Core.Contracts.Extensions.Templates;
-using Lannera.VSPlugin.Core.Extensions.Templates;
+using Lannera.VSPlugin.Core.Source.Extensions.Templates;
 using Lannera.VSPlugin.Core.Resources;
 using Lannera.VSPlugin.Wizards.Source.Adapters;
 using Lannera.VSPlugin.Wizards.Source.UI;
 
 namespace Lannera.VSPlugin.Wizards.Source
 {
-    [LanneraWizard]
+    [LogExceptions]
     public class ExtWorkspaceItemWizard: IWizard
     {
         private ExtWorkspaceInfo _extWorkspaceInfo;
@@ -40,7 +39,7 @@ namespace Lannera.VSPlugin.Wizards.Source
             _extWorkspaceInfo = workspaceInfo;
         }
 
-        [Config(ConfigKeys.WorkspaceItemTemplate)]
+        [Inject]
         private IExtWorkspaceItemTemplate _template { get; set; }
 
         public void ProjectItemFinishedGenerating(ProjectItem projectItem)

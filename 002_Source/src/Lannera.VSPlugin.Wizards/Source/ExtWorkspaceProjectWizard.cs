@@ -8,11 +8,10 @@ using Microsoft.VisualStudio.TemplateWizard;
 
 using PostSharp.Aspects;
 
-using Lannera.VSPlugin.Core.Attributes;
-using Lannera.VSPlugin.Core.Config.Source;
+using Lannera.VSPlugin.Core.Source.Aspects;
 using Lannera.VSPlugin.Core.Contracts.DTO;
 using Lannera.VSPlugin.Core.Contracts.Extensions.Templates;
-using Lannera.VSPlugin.Core.Extensions.Templates;
+using Lannera.VSPlugin.Core.Source.Extensions.Templates;
 using Lannera.VSPlugin.Wizards.Source.Adapters;
 using Lannera.VSPlugin.Wizards.Source.UI;
 using Lannera.VSPlugin.Wizards.Source.Utils;
@@ -20,7 +19,7 @@ using System.IO;
 
 namespace Lannera.VSPlugin.Wizards.Source
 {
-    [LanneraWizard]
+    [LogExceptions]
     public class ExtWorkspaceProjectWizard: IWizard
     {
         private ExtWorkspaceInfo _extWorkspaceInfo;
@@ -56,7 +55,7 @@ namespace Lannera.VSPlugin.Wizards.Source
             _extWorkspaceInfo.Validate();
         }
 
-        [Config(ConfigKeys.WorkspaceProjectTemplate)]
+        [Inject]
         private IExtWorkspaceProjectTemplate _template { get; set; }
 
         public void ProjectFinishedGenerating( Project project )

@@ -2,23 +2,22 @@ using System;
 using System.Collections.Generic;
 using Microsoft.VisualStudio.TemplateWizard;
 using EnvDTE;
-using Lannera.VSPlugin.Core.Common.Utils;
+using Lannera.VSPlugin.Core.Source.Utils;
 using Lannera.VSPlugin.Core.Contracts.Services;
-using PostSharp.Patterns.Contracts;
 using Lannera.VSPlugin.Core.Source.ViewModels.ModelGenerator;
 using Lannera.VSPlugin.Wizards.Source.Utils;
 using Lannera.VSPlugin.Wizards.Source.UI;
-using Lannera.VSPlugin.Ninject;
+using Lannera.VSPlugin.Core.Source.Aspects;
 
 
 namespace Lannera.VSPlugin.Wizards.Source
 {
     class ModelGeneratorItemWizard : IWizard
     {
-        [Import]
+        [Inject]
         private IParserClient _parserClient { get; set; }
 
-        [Import]
+        [Inject]
         private IModelGenerator _modelGenerator { get; set; }
 
         public void BeforeOpeningFile(ProjectItem projectItem)

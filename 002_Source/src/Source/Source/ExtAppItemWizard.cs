@@ -5,10 +5,9 @@ using EnvDTE;
 using Microsoft.VisualStudio.TemplateWizard;
 using Lannera.VSPlugin.Core.Contracts.DTO;
 using Lannera.VSPlugin.Core.Contracts.Extensions.Templates;
-using Lannera.VSPlugin.Core.Contracts.Extensions.Templates.Exceptions;
 using Lannera.VSPlugin.Core.Contracts.Infrastructure;
 using Lannera.VSPlugin.Core.Resources;
-using Lannera.VSPlugin.Logging;
+using Lannera.VSPlugin.Core.Source.Aspects;
 using Lannera.VSPlugin.Wizards.Source.Adapters;
 using Lannera.VSPlugin.Wizards.Source.UI;
 
@@ -18,10 +17,10 @@ namespace Lannera.VSPlugin.Wizards.Source
     {
         private ExtAppInfo _extAppInfo;
 
-        [Rob(DebugOut = true)]
+        [Inject]
         private IKeyValueStore _keyValueStore { get; set; }
 
-        [Rob(DebugOut = true)]
+        [Inject]
         private IExtAppItemTemplate _template { get; set; }
 
         public void RunStarted(object automationObject, Dictionary<string, string> replacementsDictionary, WizardRunKind runKind, object[] customParams)

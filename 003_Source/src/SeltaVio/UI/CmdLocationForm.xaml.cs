@@ -1,8 +1,8 @@
 using System.Diagnostics.CodeAnalysis;
 using System.Windows;
 using Ookii.Dialogs.Wpf;
-using PostSharp.Patterns.Model;
 using Lannera.VSPlugin.Core.Source.ViewModels.CmdLocation;
+using Lannera.VSPlugin.Core.Source.Aspects;
 
 namespace Lannera.VSIX.UI
 {
@@ -19,7 +19,7 @@ namespace Lannera.VSIX.UI
             ViewModel.ValidationEnabled = false;
         }
 
-        [Child]
+        [Inject]
         private CmdLocationViewModel _viewModel { get; set; }
 
         public CmdLocationViewModel ViewModel => (CmdLocationViewModel) DataContext;

@@ -2,12 +2,12 @@ using System.Diagnostics;
 using System.Diagnostics.CodeAnalysis;
 using System.Windows;
 using Microsoft.VisualStudio.PlatformUI;
-using PostSharp.Patterns.Model;
 using Lannera.VSIX.UI;
 using Lannera.VSPlugin.Core.Contracts.Infrastructure;
 using Lannera.VSPlugin.Core.Contracts.Services;
 using Lannera.VSPlugin.Core.Resources;
 using Lannera.VSPlugin.Wizards.Source.Utils;
+using Lannera.VSPlugin.Core.Source.Aspects;
 
 namespace Lannera.VSIX.UI
 {
@@ -21,10 +21,10 @@ namespace Lannera.VSIX.UI
             InitializeComponent();
         }
 
-        [Child]
+        [Inject]
         private ILicenseService _licenseService { get; set; }
 
-        [Child]
+        [Inject]
         private IKeyValueStore _keyValueStore { get; set; }
 
         private void SwitchUserLink_Click(object sender, RoutedEventArgs e)
@@ -72,7 +72,7 @@ namespace Lannera.VSIX.UI
             _keyValueStore.SetValue("SendingStatsAllowed", SendStats.IsChecked.GetValueOrDefault());
 
             string message = null;
-            var result = _licenseService.DownloadLicense(LanneraId.Text, Password.Password, ref message,
+            var result = _licenseService.DownloadLicense(LanneraId.Text, Password.Password, out message,
                 ActivationCode.Text);
 
             if (result)

@@ -11,6 +11,7 @@ namespace Lannera.VSIX.UI
     using Lannera.VSPlugin.Core;
     using Lannera.VSPlugin.Core.Contracts.Infrastructure;
     using Lannera.VSPlugin.Core.Contracts.Services;
+    using Lannera.VSPlugin.Core.Source.Aspects;
     using Lannera.VSPlugin.Core.Resources;
     using Lannera.VSPlugin.Wizards.Source.Utils;
 
@@ -21,10 +22,10 @@ namespace Lannera.VSIX.UI
     {
         #region Using Aspect Oriented Programming 
 
-        [IoCResolveAspect]
+        [Inject]
         private ILicenseService _licenseService { get; set; }
 
-        [IoCResolveAspect]
+        [Inject]
         private IKeyValueStore _keyValueStore { get; set; }
 
         #endregion
@@ -66,7 +67,7 @@ namespace Lannera.VSIX.UI
             _keyValueStore.SetValue("SendingStatsAllowed", this.SendStats.IsChecked.GetValueOrDefault());
 
             string registerResult = null;
-            var cached = this._licenseService.DownloadLicense(this.LanneraId.Text, this.Password.Password, ref registerResult);
+            var cached = this._licenseService.DownloadLicense(this.LanneraId.Text, this.Password.Password, out registerResult);
 
             if (cached)
             {

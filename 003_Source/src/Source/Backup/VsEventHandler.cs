@@ -8,6 +8,7 @@ using Lannera.VSPlugin.Core.Contracts.Services;
 using Lannera.VSPlugin.Core.Contracts.VisualStudio;
 using Lannera.VSPlugin.Core.Source.Domain;
 using Lannera.VSPlugin.Core.Source.Utils;
+using Lannera.VSPlugin.Core.Source.Aspects;
 using ServiceProvider = Microsoft.VisualStudio.Shell.ServiceProvider;
 
 namespace Lannera.VSIX.Source
@@ -15,6 +16,7 @@ namespace Lannera.VSIX.Source
 	using EnvDTE;
 
 	using Microsoft.VisualStudio.Shell;
+	using SolutionConfiguration = Lannera.VSPlugin.Core.Source.Domain.SolutionConfiguration;
 
 	public partial class VsEventHandler
 	{
@@ -42,18 +44,25 @@ namespace Lannera.VSIX.Source
 
 		#region Dependencies
 
+		[Inject]
 		private IParserService _parserService { get;  set; }
 
+		[Inject]
 		private IExtService _extService { get;  set; }
 
+		[Inject]
 		private IFileMonitor _fileMonitor { get;  set; }
 
+		[Inject]
 		private ILanneraCommand _lanneraCommand { get;  set; }
 
+		[Inject]
 		private IBuildService _buildService { get;  set; }
 
+		[Inject]
 		private IPublishingProfileBuilder _publishingProfileBuilder { get;  set; }
 
+		[Inject]
 		private ISolution _solution { get;  set; }
 
 		#endregion Dependencies
@@ -98,7 +107,7 @@ namespace Lannera.VSIX.Source
 					_solution.Projects :
 					_solution.ActiveProjects;
 
-				await _buildService.BuildAsync(projects.Where(x => x.IsLanneraNature), _solution.Configuration == SolutionConfiguration.All ? BuildType.Packages : BuildType.Application);
+				await _buildService.BuildAsync(projects.Where(x => x.IsLanneraNature), _solution.Configuration == SolutionConfiguration.Release ? BuildType.Production : BuildType.Development);
 			}
 		}
 

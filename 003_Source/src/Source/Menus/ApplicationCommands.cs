@@ -2,13 +2,12 @@ namespace Lannera.VSIX.Source.Menus
 {
     using Microsoft.VisualStudio.Shell;
     using Microsoft.VisualStudio.Shell.Interop;
-    using Resources;
     using Lannera.VSPlugin.Core.Contracts.Infrastructure;
     using Lannera.VSPlugin.Core.Contracts.Services;
     using Lannera.VSPlugin.Core.Contracts.VisualStudio;
     using Lannera.VSPlugin.Core.Source.Utils;
     using Lannera.VSPlugin.Wizards.Source.Adapters;
-    using Source.Loggers;
+    using Lannera.VSPlugin.Core.Source.Aspects;
     using Source.Utils;
     using System;
     using System.ComponentModel.Design;
@@ -28,8 +27,10 @@ namespace Lannera.VSIX.Source.Menus
         /// </summary>
         public static readonly Guid CommandSet = new Guid("a0afc634-e426-48fa-bcb4-f8d019a98f8c");
 
-        private IFileManager _fileManager = Singleton<IFileManager>.Instance;
-        private IExtService _extService = Singleton<IExtService>.Instance;
+        [Inject]
+        private IFileManager _fileManager { get; set; }
+        [Inject]
+        private IExtService _extService { get; set; }
 
         private IProject _project;
         private string _itemFullPath;
@@ -49,7 +50,7 @@ namespace Lannera.VSIX.Source.Menus
         /// Initializes the singleton instance of the command.
         /// </summary>
         /// <param name="package">Owner package, not null.</param>
-        [Log(AttributeExclude = true)]
+        [TraceEnterAndExit(AttributeExclude = true)]
         public static void Initialize(Package package)
         {
             Instance = new ApplicationCommands(package);

@@ -5,8 +5,7 @@ namespace Lannera.VSIX.Source.Menus
     using System.Diagnostics;
     using Microsoft.VisualStudio.Shell;
     using Microsoft.VisualStudio.Shell.Interop;
-    using Resources;
-    using Source.Loggers;
+    using Lannera.VSPlugin.Core.Source.Aspects;
     using Task = System.Threading.Tasks.Task;
 
     /// <summary>
@@ -44,7 +43,7 @@ namespace Lannera.VSIX.Source.Menus
         /// Initializes the singleton instance of the command.
         /// </summary>
         /// <param name="package">Owner package, not null.</param>
-        [Log(AttributeExclude = true)]
+        [TraceEnterAndExit(AttributeExclude = true)]
         public static void Initialize(Package package)
         {
             Instance = new LanneraHelpCommands(package);

@@ -7,6 +7,7 @@ using Lannera.VSPlugin.Core;
 using Lannera.VSPlugin.Core.Contracts.Services;
 using Lannera.VSPlugin.Core.Contracts.VisualStudio;
 using Lannera.VSPlugin.Core.Resources;
+using Lannera.VSPlugin.Core.Source.Aspects;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Design;
@@ -77,23 +78,14 @@ namespace Lannera.VSIX.Source.Menus
 			}
 		}
 
-		private ISolution _solution
-		{
-			get { return ComponentModelHelper.Instance.Export<ISolution>(); }
-			set { }
-		}
+		[Inject]
+		private ISolution _solution { get; set; }
 
-		private IExtService _extService
-		{
-			get { return ComponentModelHelper.Instance.Export<IExtService>(); }
-			set { }
-		}
+		[Inject]
+		private IExtService _extService { get; set; }
 
-		private ILanneraCommand _lanneraCommand
-		{
-			get { return ComponentModelHelper.Instance.Export<ILanneraCommand>(); }
-			set { }
-		}
+		[Inject]
+		private ILanneraCommand _lanneraCommand { get; set; }
 
 		private IDictionary<String, String> _apps;
 		private String _currentApp;
@@ -235,7 +227,7 @@ namespace Lannera.VSIX.Source.Menus
 			if (_currentApp != null && _apps.ContainsKey(_currentApp) == false)
 			{
 				_currentApp = null;
-				Window.Clear();
+				Window.Clear(Texts.LanneraAppWatch);
 			}
 		}
 

@@ -1,6 +1,7 @@
 using Lannera.VSPlugin.Core;
 using Lannera.VSPlugin.Core.Contracts.Services;
 using Lannera.VSPlugin.Core.Contracts.VisualStudio;
+using Lannera.VSPlugin.Core.Source.Aspects;
 using Lannera.VSPlugin.Wizards.Source.Aspects;
 using System;
 using System.IO;
@@ -90,10 +91,10 @@ namespace Lannera.VSPlugin.Wizards.Source.Adapters
         /// </summary>
         public bool IsLanneraNature
         {
-            get { return _project.Globals != null && _project.Globals.VariableExists["lanneraNature"] && bool.Parse((string)_project.Globals.VariableValue["lanneraNature"]); }
+            get { return _project.Globals != null && _project.Globals.VariableExists["lanneraNature"] && bool.Parse((string)_project.Globals["lanneraNature"]); }
             set
             {
-                _project.Globals.VariableValue["lanneraNature"] = value ? "True" : "False";
+                _project.Globals["lanneraNature"] = value ? "True" : "False";
                 _project.Globals.VariablePersists["lanneraNature"] = true;
             }
         }
@@ -163,7 +164,7 @@ namespace Lannera.VSPlugin.Wizards.Source.Adapters
         {
             if (_project.Globals.VariableExists[key])
             {
-                return _project.Globals.VariableValue[key];
+                return _project.Globals[key];
             }
 
             return null;
@@ -171,7 +172,7 @@ namespace Lannera.VSPlugin.Wizards.Source.Adapters
 
         public void SetGlobal(string key, object value)
         {
-            _project.Globals.VariableValue[key] = value;
+            _project.Globals[key] = value;
             _project.Globals.VariablePersists[key] = true;
             _project.Save("");
         }
@@ -190,7 +191,7 @@ namespace Lannera.VSPlugin.Wizards.Source.Adapters
 
         #region Services
 
-        [Import]
+        [Inject]
         private IExtService _extService { get; set; }
 
         #endregion

@@ -15,13 +15,17 @@ using Lannera.VSPlugin.Wizards.Source.Adapters;
 using Lannera.VSPlugin.Core.Contracts.Extensions.Templates;
 using Lannera.VSPlugin.Core.Contracts.VisualStudio;
 using System.Runtime.CompilerServices;
+using Lannera.VSPlugin.Core.Source.Aspects;
 
 namespace Lannera.VSPlugin.Wizards.Source
 {
     internal class ExtPackageWizard : IWizard
     {
+        [Inject]
         IKeyValueStore _keyValueStore { get; set; }
+        [Inject]
         IExtPackageTemplate _template { get; set; }
+        [Inject]
         IExtService _extService { get; set; }
 
         ExtPackageInfo _extPackageInfo;

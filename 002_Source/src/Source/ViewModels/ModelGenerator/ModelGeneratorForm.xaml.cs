@@ -1,11 +1,13 @@
 using Microsoft.VisualStudio.PlatformUI;
 using Lannera.VSPlugin.Core.Source.ViewModels.ModelGenerator;
+using Lannera.VSPlugin.Core.Source.Aspects;
 using System.Windows;
 
 namespace Lannera.VSPlugin.Wizards.Source.UI
 {
     public partial class ModelGeneratorForm : DialogWindow
     {
+        [Inject]
         public ModelGeneratorViewModel ViewModel { get; set; }
 
         public ModelGeneratorForm()

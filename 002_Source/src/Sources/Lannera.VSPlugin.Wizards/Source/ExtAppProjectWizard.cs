@@ -4,6 +4,7 @@ using Lannera.VSPlugin.Core.Contracts.DTO;
 using Lannera.VSPlugin.Core.Contracts.Infrastructure;
 using Lannera.VSPlugin.Core.Contracts.VisualStudio;
 using Lannera.VSPlugin.Core.Source.Extensions.Templates;
+using Lannera.VSPlugin.Core.Source.Aspects;
 using Lannera.VSPlugin.Wizards.Source.Adapters;
 using Lannera.VSPlugin.Wizards.Source.UI;
 using Lannera.VSPlugin.Wizards.Source.Utils;
@@ -16,11 +17,11 @@ namespace Lannera.VSPlugin.Wizards.Source
 	{
 		#region Properties
 
-		[Import]
-		private IKeyValueStore _keyValueStore;
+		[Inject]
+		private IKeyValueStore _keyValueStore { get; set; }
 		private ExtAppInfo _extAppInfo;
-		[Import]
-		private ExtAppProjectTemplate _template;
+		[Inject]
+		private ExtAppProjectTemplate _template { get; set; }
 
 		#endregion
 

@@ -1,6 +1,6 @@
 using EnvDTE;
 using Microsoft.VisualStudio.TemplateWizard;
-using Lannera.VSPlugin.Core.Infrastructure;
+using Lannera.VSPlugin.Core.Source.Infrastructure;
 using Lannera.VSPlugin.Core.Source.Utils;
 using Lannera.VSPlugin.Core.Contracts.Services;
 using Lannera.VSPlugin.Core.Contracts.VisualStudio;
@@ -16,40 +16,44 @@ using Lannera.VSPlugin.Core.Contracts.Infrastructure;
 using Lannera.VSPlugin.Core.Contracts;
 using Lannera.VSPlugin.Core.Resources;
 using Lannera.VSPlugin.Core.Source.Services;
+using Lannera.VSPlugin.Core.Source.Aspects;
 using Process = System.Diagnostics.Process;
 
 namespace Lannera.VSPlugin.Wizards.Source
 {
-    [Log]
+    [TraceEnterAndExit]
     class ExtItemWizard : IWizard
     {
-        private IParserClient _ternClient;
-        private ILoggerProvider _loggerProvider;
-        private IExtService _extService;
+        [Inject]
+        private IParserClient _ternClient { get; set; }
+        [Inject]
+        private ILoggerProvider _loggerProvider { get; set; }
+        [Inject]
+        private IExtService _extService { get; set; }
         private string _itemType;
 
-        [Log]
+        [TraceEnterAndExit]
         public void BeforeOpeningFile(ProjectItem projectItem)
         {
         }
 
-        [Log]
+        [TraceEnterAndExit]
         public void ProjectFinishedGenerating(Project project)
         {
         }
 
-        [Log]
+        [TraceEnterAndExit]
         public void RunFinished()
         {
         }
 
-        [Log]
+        [TraceEnterAndExit]
         public bool ShouldAddProjectItem(string filePath)
         {
             return true;
         }
 
-        [Log]
+        [TraceEnterAndExit]
         public void RunStarted(object automationObject, Dictionary<string, string> replacementsDictionary, WizardRunKind runKind, object[] customParams)
         {
             if (customParams.Length > 0)
@@ -58,7 +62,7 @@ namespace Lannera.VSPlugin.Wizards.Source
             }
         }
 
-        [Log]
+        [TraceEnterAndExit]
         public void ProjectItemFinishedGenerating(ProjectItem projectItem)
         {
             var item = projectItem.Adapt();
@@ -80,7 +84,7 @@ namespace Lannera.VSPlugin.Wizards.Source
             WizardUtils.OpenFileInEditorWindow(sassFile);
         }
 
-        [Log]
+        [TraceEnterAndExit]
         private static string GetItemType(object[] customParams)
         {
             if (customParams == null || customParams.Length == 0)

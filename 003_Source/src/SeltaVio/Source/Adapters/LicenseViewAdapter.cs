@@ -1,13 +1,13 @@
-using PostSharp.Patterns.Model;
 using Lannera.VSIX.UI;
 using Lannera.VSPlugin.Core.Contracts.VisualStudio;
 using Lannera.VSPlugin.Core.Contracts.Views;
+using Lannera.VSPlugin.Core.Source.Aspects;
 
 namespace Lannera.VSIX.Source.Adapters
 {
     public class LicenseViewAdapter : ILicenseView
     {
-        [Child]
+        [Inject]
         private IStatusBar _statusBar { get; set; }
 
         public void ShowRegistration()

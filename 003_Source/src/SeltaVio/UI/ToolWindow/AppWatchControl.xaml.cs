@@ -2,7 +2,6 @@ namespace Lannera.VSIX.UI.ToolWindow
 {
     using System.Diagnostics.CodeAnalysis;
     using System.Windows.Controls;
-    using Source.Utils.Extensions;
 
     public partial class AppWatchControl : UserControl
     {

@@ -7,7 +7,7 @@ using Lannera.VSPlugin.Core.Source.Services.Tern.DTO;
 using System.Windows.Media.Imaging;
 using Lannera.VSIX.Source.Utils;
 using Lannera.VSPlugin.Core.Resources;
-using Lannera.VSPlugin.Core.Source.Services.Tern.DTO.Doc;
+using Lannera.VSPlugin.Core.Source.Aspects;
 using Microsoft.VisualStudio.Shell.Interop;
 using Lannera.VSPlugin.Core.Contracts.Services;
 
@@ -16,6 +16,7 @@ namespace Lannera.VSIX.Source.IntelliSense.CodeCompletion
     class CompletionSource : ICompletionSource
     {
          #region Properties
+        [Inject]
         private IParserClient _parserClient
         {
             get;
@@ -29,14 +30,14 @@ namespace Lannera.VSIX.Source.IntelliSense.CodeCompletion
         private readonly ITextBuffer _textBuffer;
         private bool _isDisposed;
         #endregion
-        [LogException]
+        [LogExceptions]
         public CompletionSource(CompletionSourceProvider sourceProvider, ITextBuffer textBuffer)
         {
             _sourceProvider = sourceProvider;
             _textBuffer = textBuffer;
         }
 
-        [LogException]
+        [LogExceptions]
         public void AugmentCompletionSession(ICompletionSession session, IList<CompletionSet> completionSets)
         {
             var dte = (EnvDTE80.DTE2)_sourceProvider.ServiceProvider.GetService(typeof(EnvDTE.DTE));
@@ -65,7 +66,7 @@ namespace Lannera.VSIX.Source.IntelliSense.CodeCompletion
 
             }
         }
-        [LogException]
+        [LogExceptions]
         private List<Completion> BuildCompletionsFromResponse(IEnumerable<CompletionItem> ternCompletions)
         {
             var completions = new List<Completion>();
@@ -85,7 +86,7 @@ namespace Lannera.VSIX.Source.IntelliSense.CodeCompletion
 
             return completions;
         }
-        [LogException]
+        [LogExceptions]
         private ITrackingSpan FindApplicableSpan(ICompletionSession session)
         {
             var currentSnapshot = _textBuffer.CurrentSnapshot;
@@ -106,7 +107,7 @@ namespace Lannera.VSIX.Source.IntelliSense.CodeCompletion
             return currentSnapshot.CreateTrackingSpan(new SnapshotSpan(start, triggerPoint.Value),
                 SpanTrackingMode.EdgeInclusive);
         }
-        [LogException]
+        [LogExceptions]
         public void Dispose()
         {
             if (!_isDisposed)

@@ -7,7 +7,7 @@ using System;
 using System.ComponentModel.Composition;
 using Microsoft.VisualStudio.Shell.Interop;
 using Lannera.VSIX.Source.Utils;
-using Lannera.VSPlugin.Utils.IoC;
+using Lannera.VSPlugin.Core.Source.Aspects;
 using Lannera.VSPlugin.Core.Contracts.Services;
 
 namespace Lannera.VSIX.Source.IntelliSense.CodeCompletion
@@ -19,6 +19,7 @@ namespace Lannera.VSIX.Source.IntelliSense.CodeCompletion
     class CompletionSourceProvider : ICompletionSourceProvider
     {
         #region Properties
+        [Inject]
         private ILicenseService _licenseService
         {
             get;
@@ -27,7 +28,7 @@ namespace Lannera.VSIX.Source.IntelliSense.CodeCompletion
         [Import(typeof(SVsServiceProvider))]
          internal IServiceProvider ServiceProvider { get; set; }
         #endregion
-        [LogException]
+        [LogExceptions]
         public ICompletionSource TryCreateCompletionSource(ITextBuffer textBuffer)
         {
             if (!_licenseService.IsValid())

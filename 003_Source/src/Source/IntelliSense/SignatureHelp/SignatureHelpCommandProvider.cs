@@ -11,6 +11,7 @@ using Microsoft.VisualStudio.Utilities;
 
 namespace Lannera.VSIX.Source.IntelliSense.SignatureHelp
 {
+	[Export(typeof(IVsTextViewCreationListener))]
 	[ContentType("JavaScript")]
 	[TextViewRole(PredefinedTextViewRoles.Editable)]
 	[Name("SignatureHelpController")]

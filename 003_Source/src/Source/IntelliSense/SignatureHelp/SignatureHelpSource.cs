@@ -2,18 +2,19 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel.Composition;
 using System.Linq;
-using JetBrains.Annotations;
+using Lannera.VSPlugin.Core.Annotations;
 using Microsoft.VisualStudio.Language.Intellisense;
 using Microsoft.VisualStudio.Text;
 using Microsoft.VisualStudio.Utilities;
 using Lannera.VSPlugin.Core.Contracts.Services;
-using Lannera.VSPlugin.Core.Utils;
+using Lannera.VSPlugin.Core.Source.Utils;
+using Lannera.VSPlugin.Core.Source.Aspects;
 
 namespace Lannera.VSIX.Source.IntelliSense.SignatureHelp
 {
 	internal class SignatureHelpSource : ISignatureHelpSource
 	{
-		[Import]
+		[Inject]
 		private IParserClient _parserClient { get; set; } // using [Import] rather than constructor-injection due to the MEF export used by the factory
 
 		private readonly SignatureHelpSourceProvider _provider;

@@ -6,6 +6,7 @@ using Lannera.VSIX.Source.Utils;
 using Lannera.VSPlugin.Core.Contracts.Services;
 using Lannera.VSPlugin.Core.Contracts.VisualStudio;
 using Lannera.VSPlugin.Core.Resources;
+using Lannera.VSPlugin.Core.Source.Aspects;
 using Lannera.VSPlugin.Wizards.Source.Adapters;
 using System.Linq;
 using System.IO;
@@ -27,8 +28,11 @@ namespace Lannera.VSIX.Source.Menus
         /// </summary>
         public static readonly Guid CommandSet = new Guid("A3EA994F-032A-446F-9F8C-7B02A270E02D");
 
+        [Inject]
         private IParserService _parserService { get; set; }
+        [Inject]
         private IExtService _extService { get; set; }
+        [Inject]
         private ISolution _solution { get; set; }
 
         private IProject _project;

@@ -1,9 +1,8 @@
 using System;
 using System.IO;
 using Microsoft.VisualStudio.Shell;
-using Lannera.VSIX.Source.Installation;
 using Lannera.VSIX.Source.Utils;
-using Lannera.VSPlugin.Core.Contracts.Plugins;
+using Lannera.VSPlugin.Core.Source.Aspects;
 using Lannera.VSPlugin.Core.Contracts.VisualStudio;
 using Lannera.VSPlugin.Core.Source;
 using EnvDTE80;
@@ -34,6 +33,7 @@ namespace Lannera.VSIX.Source.Menus
         /// Command menu group (command set GUID).
         /// </summary>
         public static readonly Guid CommandSet = new Guid("1B7BF4E9-598D-4D55-BA0B-8DD187820530");
+        [Inject]
         private ISolution _solution { get; set; }
 
         /// <summary>

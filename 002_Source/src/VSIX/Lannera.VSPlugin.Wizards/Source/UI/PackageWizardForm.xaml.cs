@@ -4,6 +4,7 @@ using Microsoft.VisualStudio.PlatformUI;
 using Lannera.VSPlugin.Core.Source.ViewModels.PackageWizard;
 using Lannera.VSPlugin.Core.Resources;
 using Ookii.Dialogs.Wpf;
+using Lannera.VSPlugin.Core.Source.Aspects;
 
 namespace Lannera.VSPlugin.Wizards.Source.UI
 {
@@ -42,6 +43,7 @@ namespace Lannera.VSPlugin.Wizards.Source.UI
             ViewModel.ValidationEnabled = true;
         }
 
-        private PackageWizardViewModel _viewModel;
+        [Inject]
+        private PackageWizardViewModel _viewModel { get; set; }
     }
 }

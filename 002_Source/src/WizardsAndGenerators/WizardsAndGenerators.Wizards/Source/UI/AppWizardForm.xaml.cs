@@ -2,6 +2,7 @@ using EnvDTE;
 using Microsoft.VisualStudio.PlatformUI;
 using Ookii.Dialogs.Wpf;
 using Lannera.VSPlugin.Core.Source.ViewModels.AppWizard;
+using Lannera.VSPlugin.Core.Source.Aspects;
 using Lannera.VSPlugin.Wizards.Source.Utils;
 using System.Windows;
 
@@ -9,6 +10,7 @@ namespace Lannera.VSPlugin.Wizards.Source.UI
 {
     public partial class AppWizardForm : DialogWindow
     {
+        [Inject]
         private AppWizardViewModel _viewModel { get; set; }
 
         public AppWizardForm(string appLocation)

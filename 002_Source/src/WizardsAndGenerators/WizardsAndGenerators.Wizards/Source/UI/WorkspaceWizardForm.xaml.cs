@@ -2,12 +2,14 @@ using EnvDTE;
 using Microsoft.VisualStudio.PlatformUI;
 using Ookii.Dialogs.Wpf;
 using Lannera.VSPlugin.Core.Source.ViewModels.WorkspaceWizard;
+using Lannera.VSPlugin.Core.Source.Aspects;
 using System.Windows;
 
 namespace Lannera.VSPlugin.Wizards.Source.UI
 {
     public partial class WorkspaceWizardForm : DialogWindow
     {
+        [Inject]
         private WorkspaceWizardViewModel _viewModel { get; set; }
 
         public WorkspaceWizardForm()

@@ -3,11 +3,10 @@ using System.ComponentModel.DataAnnotations;
 using EnvDTE;
 using Microsoft.VisualStudio.Shell;
 using Microsoft.VisualStudio.Shell.Interop;
-using PostSharp.Patterns.Contracts;
 using Lannera.VSIX.Source.Utils;
 using Lannera.VSPlugin.Core.Contracts.Services;
 using Lannera.VSPlugin.Core.Contracts.VisualStudio;
-using Lannera.VSPlugin.Core.Source.Metrics;
+using Lannera.VSPlugin.Core.Source.Aspects;
 using Lannera.VSPlugin.Core.Source.Utils;
 using Lannera.VSPlugin.Core.Source.Validation;
 using Lannera.VSPlugin.Wizards.Source.Adapters;
@@ -21,9 +20,9 @@ namespace Lannera.VSIX.Source.Menus
     [LogExceptions]
     internal sealed class ProjectItemCommands: MenuCommandBase
     {
-        [Import]
+        [Inject]
         private IExtService _extService { get; set; }
-        [Import]
+        [Inject]
         private ISolution _solution { get; set; }
 
         public const int CreateSassCommandId = 0x0100;
@@ -48,7 +47,7 @@ namespace Lannera.VSIX.Source.Menus
         /// This function is the callback used to execute a command when the a menu item is clicked.
         /// </summary>
         [CheckLicense]
-        [MixpanelEvent]
+        [MixpanelEvent("Create Sass")]
         private void CreateSassCallback(object sender, EventArgs e)
         {
             var fileName = _extService.CreateSassFileForView(_itemFullPath);
@@ -59,7 +58,7 @@ namespace Lannera.VSIX.Source.Menus
             window.Activate();
         }
 
-        [LogAndContinue]
+        [LogExceptionsAndContinue]
         private void CreateSassStatusCallback(object sender, EventArgs e)
         {
             var command = sender as OleMenuCommand;

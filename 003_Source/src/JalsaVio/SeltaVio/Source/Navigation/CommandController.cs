@@ -12,7 +12,7 @@ using Microsoft.VisualStudio.Text.Projection;
 using Microsoft.VisualStudio.TextManager.Interop;
 using Microsoft.VisualStudio.Utilities;
 using Lannera.VSPlugin.Core.Contracts.VisualStudio;
-using Lannera.VSPlugin.Core.Source.Metrics;
+using Lannera.VSPlugin.Core.Source.Aspects;
 
 using IVsTextView = Microsoft.VisualStudio.TextManager.Interop.IVsTextView;
 using IOleServiceProvider = Microsoft.VisualStudio.OLE.Interop.IServiceProvider;

@@ -7,9 +7,8 @@ using Microsoft.VisualStudio;
 using Microsoft.VisualStudio.OLE.Interop;
 using Microsoft.VisualStudio.Text.Editor;
 using Microsoft.VisualStudio.TextManager.Interop;
-using PostSharp.Patterns.Contracts;
 using Lannera.VSPlugin.Core.Contracts.Services;
-using Lannera.VSPlugin.Core.Source.Metrics;
+using Lannera.VSPlugin.Core.Source.Aspects;
 using IOleServiceProvider = Microsoft.VisualStudio.OLE.Interop.IServiceProvider;
 
 namespace Lannera.VSIX.Source.Navigation
@@ -17,7 +16,7 @@ namespace Lannera.VSIX.Source.Navigation
     abstract class CommandTargetBase<TCommandEnum> :
         IOleCommandTarget where TCommandEnum : struct, IComparable
     {
-        [Import]
+        [Inject]
         private ILicenseService _licenseService { get; set; }
 
         private IOleCommandTarget _nextCommandTarget;
@@ -69,7 +68,7 @@ namespace Lannera.VSIX.Source.Navigation
 
         protected virtual Boolean IsEnabled()
         {
-            return !_licenseService.IsValid(); 
+            return _licenseService.IsValid(); 
         }
 
         public int Exec(ref Guid pguidCmdGroup, uint nCmdID, uint nCmdexecopt, IntPtr pvaIn, IntPtr pvaOut)

@@ -2,7 +2,7 @@ using Microsoft.VisualStudio.Language.Intellisense;
 using Microsoft.VisualStudio.Text;
 using Microsoft.VisualStudio.Text.Operations;
 using Lannera.VSPlugin.Core.Contracts.Services;
-using Lannera.VSPlugin.Core.Source.DependencyResolver;
+using Lannera.VSPlugin.Core.Source.Aspects;
 using Lannera.VSPlugin.Core.Source.Services.Tern.DTO;
 using System;
 using System.Collections.Generic;
@@ -23,13 +23,8 @@ namespace Lannera.VSIX.Source.IntelliSense.QuickInfo
             _subjectBuffer = subjectBuffer;
         }
 
-        private IParserClient _parserClient
-        {
-            get
-            {
-                return DependencyManager.GetService<IParserClient>();
-            }
-        }
+        [Inject]
+        private IParserClient _parserClient { get; set; }
 
         private ITextStructureNavigator Navigator
         {

@@ -1,4 +1,5 @@
 using Lannera.VSPlugin.Core.Contracts.Infrastructure;
+using Lannera.VSPlugin.Core.Source.Aspects;
 
 namespace Lannera.VSIX.UI.Options
 {
@@ -9,7 +10,7 @@ namespace Lannera.VSIX.UI.Options
         /// </summary>
         private System.ComponentModel.IContainer components = null;
 
-        [DependencyResolve]
+        [Inject]
         private IKeyValueStore _keyValueStore { get; set; }
 
         /// <summary> 

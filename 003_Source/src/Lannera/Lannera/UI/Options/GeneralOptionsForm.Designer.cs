@@ -1,4 +1,5 @@
 using Lannera.VSPlugin.Core.Contracts.Infrastructure;
+using Lannera.VSPlugin.Core.Source.Aspects;
 using Lannera.VSPlugin.Core.Contracts.Views;
 
 namespace Lannera.VSIX.UI.Options
@@ -10,9 +11,9 @@ namespace Lannera.VSIX.UI.Options
         /// </summary>
         private System.ComponentModel.IContainer components = null;
 
-        [DependencyResolve]
+        [Inject]
         private ILicenseView _licenseView { get; set; }
-        [DependencyResolve]
+        [Inject]
         private IKeyValueStore _keyValueStore { get; set; }
 
         /// <summary> 

@@ -3,6 +3,7 @@ using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using Microsoft.VisualStudio.Shell;
 using Lannera.VSPlugin.Core.Contracts.Infrastructure;
+using Lannera.VSPlugin.Core.Source.Aspects;
 using Lannera.VSPlugin.Core.Contracts.Services;
 
 namespace Lannera.VSIX.UI.Options
@@ -40,7 +41,7 @@ namespace Lannera.VSIX.UI.Options
 
         #region Properties
 
-        [DependencyResolve]
+        [Inject]
         private ILicenseService _licenseService { get; set; }
 
         public string RegisteredUser

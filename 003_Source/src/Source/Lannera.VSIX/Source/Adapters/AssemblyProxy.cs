@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using Lannera.VSPlugin.Core.Contracts.DTO;
 using Lannera.VSPlugin.Core.Contracts.Infrastructure;
@@ -14,6 +16,17 @@ namespace Lannera.VSIX.Source.Adapters
         {
             _assemblyPath = assemblyPath;
             _typeDtoMapper = new TypeDtoMapper();
+        }
+
+        /// <summary>
+        /// Lists the classes declared in the assembly; runs in the AppDomain the proxy was created in.
+        /// </summary>
+        public List<TypeDto> GetDeclaredTypes()
+        {
+            return Assembly.LoadFrom(_assemblyPath).DefinedTypes
+                .Where(t => t.IsClass)
+                .Select(_typeDtoMapper.Map)
+                .ToList();
         }
     }
 }

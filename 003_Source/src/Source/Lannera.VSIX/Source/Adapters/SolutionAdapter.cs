@@ -4,17 +4,18 @@ using System.IO;
 using System.Linq;
 using AppDomainToolkit;
 using EnvDTE;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Lannera.VSIX.Source;
 using Lannera.VSPlugin.Core.Contracts.DTO;
 using Lannera.VSPlugin.Core.Contracts.Infrastructure;
-using Lannera.VSPlugin.Core.Contracts.Infrastructure.Services;
 using Lannera.VSPlugin.Core.Contracts.VisualStudio;
 using Lannera.VSPlugin.Core.Source;
 using Lannera.VSPlugin.Core.Source.Domain;
 using Lannera.VSPlugin.Wizards.Source.Adapters;
 using ISolution = Lannera.VSPlugin.Core.Contracts.VisualStudio.ISolution;
 using Project = EnvDTE.Project;
+using Constants = Lannera.VSPlugin.Core.Source.Constants;
+using SolutionConfiguration = Lannera.VSPlugin.Core.Source.Domain.SolutionConfiguration;
 
 namespace Lannera.VSIX.Source.Adapters
 {

@@ -45,7 +45,7 @@ namespace Lannera.VSIX.Source.Adapters
             {
                 case AnimationType.General:
                     return EnvDTE.vsStatusAnimation.vsStatusAnimationGeneral;
-                case AnimationType.Building:
+                case AnimationType.Build:
                     return EnvDTE.vsStatusAnimation.vsStatusAnimationBuild;
                 default:
                     return EnvDTE.vsStatusAnimation.vsStatusAnimationGeneral;

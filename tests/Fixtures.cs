@@ -1,0 +1,54 @@
+using System;
+using System.IO;
+using CommonServiceLocator;
+using Lannera.VSIX.Source.Infrastructure;
+
+namespace Lannera.Tests
+{
+    /// <summary>The plug-in's services, wired by its own ContainerBootstrap.</summary>
+    public static class Services
+    {
+        private static readonly object Lock = new object();
+        private static bool _configured;
+
+        public static T Get<T>()
+        {
+            lock (Lock)
+            {
+                if (!_configured)
+                {
+                    ContainerBootstrap.Configure();
+                    _configured = true;
+                }
+            }
+            return ServiceLocator.Current.GetInstance<T>();
+        }
+    }
+
+    /// <summary>A temporary folder, given as Windows gives paths.</summary>
+    public sealed class TempFolder : IDisposable
+    {
+        public TempFolder()
+        {
+            Path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "lannera-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path);
+        }
+
+        public string Path { get; }
+
+        public string Combine(params string[] parts) => Path + "\\" + string.Join("\\", parts);
+
+        public string Write(string relative, string content)
+        {
+            var full = Combine(relative);
+            Directory.CreateDirectory(System.IO.Path.GetDirectoryName(full));
+            File.WriteAllText(full, content);
+            return full;
+        }
+
+        public void Dispose()
+        {
+            try { Directory.Delete(Path, true); } catch (IOException) { }
+        }
+    }
+}
