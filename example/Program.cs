@@ -35,10 +35,10 @@ internal static class Program
             typeof(VSIXPackage).GetMethod("Initialize", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(package, null);
             Console.WriteLine("package initialized");
         }
-        catch (TargetInvocationException exception) when (exception.GetBaseException() is System.IO.FileNotFoundException missing && missing.FileName.StartsWith("PresentationFramework"))
+        catch (TargetInvocationException exception) when (exception.GetBaseException().Message.Contains("PresentationFramework"))
         {
             Console.WriteLine("the licence check stopped the package: no valid licence, so it asked for registration;");
-            Console.WriteLine("the registration window is WPF, which cannot open here (" + missing.Message + ")");
+            Console.WriteLine("the registration window is WPF, which cannot open here (" + exception.GetBaseException().Message + ")");
         }
 
         var commands = (IMenuCommandService)((IServiceProvider)package).GetService(typeof(IMenuCommandService));

@@ -59,6 +59,10 @@ namespace VisualStudioHost
             try
             {
                 var result = body(args);
+                if (call.MethodBase is System.Reflection.MethodInfo method && method.ReturnType == typeof(void))
+                {
+                    result = null;
+                }
                 return new ReturnMessage(result, args, args.Length, call.LogicalCallContext, call);
             }
             catch (Exception exception)

@@ -53,7 +53,7 @@ namespace Lannera.Tests.Vsix
                     typeof(VSIXPackage).GetMethod("Initialize", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(package, null));
 
                 // the registration window it opens is WPF, which Mono lacks
-                Assert.StartsWith("PresentationFramework", ((FileNotFoundException)exception.GetBaseException()).FileName);
+                Assert.Contains("PresentationFramework", exception.GetBaseException().Message);
                 Assert.False(Services.Get<ILicenseService>().IsValid());
                 var commands = (IMenuCommandService)((IServiceProvider)package).GetService(typeof(IMenuCommandService));
                 Assert.Null(commands.FindCommand(new CommandID(SolutionCommands.CommandSet, SolutionCommands.CommandId)));

@@ -48,7 +48,7 @@ namespace Lannera.VSPlugin.Wizards.Source.Adapters
 
             if (!Directory.Exists(directoryToAdd))
             {
-                throw new InvalidOperationException(Errors.DirectoryNotExist);
+                throw new InvalidOperationException(string.Format(Errors.DirectoryNotExist, directoryToAdd));
             }
 
             //Fetch all file names for a give dir.

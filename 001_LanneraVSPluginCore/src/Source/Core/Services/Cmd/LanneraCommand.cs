@@ -293,7 +293,7 @@ namespace Lannera.VSPlugin.Core.Source.Services.Cmd
             config.Validate();
 
             var theme = "--theme-name=" + config.Theme;
-            var toolkit = (config.SdkMajorVersion >= 6 && (!config.Toolkit.Equals("universal")))
+            var toolkit = (config.SdkMajorVersion >= 6 && !config.Toolkit.IsNullOrEmpty() && (!config.Toolkit.Equals("universal")))
                 ? "--"+config.Toolkit 
                 : null;
             var arguments = string.Format("-sdk \"{0}\" generate app {1} {2} {3} \"{4}\"",
@@ -310,7 +310,7 @@ namespace Lannera.VSPlugin.Core.Source.Services.Cmd
             config.Validate();
 
             var arguments = string.Format("generate package --type {0} --name {1}",
-                config.Type, config.Name);
+                config.Type.ToString().ToLower(), config.Name);
             return arguments;
         }
 

@@ -464,10 +464,10 @@ namespace Lannera.VSPlugin.Core.Source.Services.Ext
             var sassFilePath = viewPath.Replace("\\app\\view\\", "\\sass\\src\\view\\");
             sassFilePath = sassFilePath.Replace("\\classic\\src\\view\\", "\\classic\\sass\\src\\view\\");
             sassFilePath = sassFilePath.Replace("\\modern\\src\\view\\", "\\modern\\sass\\src\\view\\");
-            sassFilePath = sassFilePath.Replace(".js", ".scss");
+            sassFilePath = System.IO.Path.ChangeExtension(sassFilePath, ".scss");
                 
             if(this._fileManager.FileExists(sassFilePath))
-                { throw new InvalidOperationException(Errors.FileAlreadyExists); }
+                { throw new InvalidOperationException(string.Format(Errors.FileAlreadyExists, sassFilePath)); }
 
             var directory = this._fileManager.GetParentDirectory(sassFilePath);
 
