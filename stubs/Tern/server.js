@@ -31,22 +31,25 @@ if (!port || !dir || option('--app') !== 'vs') {
 }
 dir = local(dir);
 
-var include = [];
-var configPath = path.join(dir, '.lannera', 'ide', 'config.json');
-if (fs.existsSync(configPath)) {
-  try {
-    include = (JSON.parse(fs.readFileSync(configPath, 'utf8')).include || []).map(local);
-  } catch (e) {
-    process.stderr.write('invalid ide config ' + configPath + ': ' + e.message + '\n');
-    process.exit(78);
-  }
-}
-
 var statusPath = path.join(dir, '.lannera', 'temp', '.ide', 'status.json');
 function status(pctComplete) {
   fs.mkdirSync(path.dirname(statusPath), { recursive: true });
   fs.writeFileSync(statusPath, JSON.stringify({ pctComplete: pctComplete }));
 }
+
+status(0);
+
+var config = {};
+var configPath = path.join(dir, '.lannera', 'ide', 'config.json');
+if (fs.existsSync(configPath)) {
+  try {
+    config = JSON.parse(fs.readFileSync(configPath, 'utf8'));
+  } catch (e) {
+    process.stderr.write('invalid ide config ' + configPath + ': ' + e.message + '\n');
+    process.exit(78);
+  }
+}
+var include = (config.include || []).map(local);
 
 infer.registerFunction('extDefine', function (_self, args, argNodes) {
   var name = argNodes && argNodes[0] && argNodes[0].value;
@@ -129,9 +132,9 @@ function shape(answer, queryType) {
   return answer;
 }
 
-// tern keeps file names without their leading '/'
+// tern keeps file names without their leading '/' (the origins of definitions have no '/')
 function absolute(name) {
-  return name && !path.isAbsolute(name) && fs.existsSync('/' + name) ? '/' + name : name;
+  return name && name.indexOf('/') >= 0 && !path.isAbsolute(name) ? '/' + name : name;
 }
 
 function splitParams(text) {
@@ -161,7 +164,7 @@ function namespaceOf(folder) {
 }
 
 function reply(response, code, body) {
-  response.writeHead(code, { 'Content-Type': code === 200 ? 'application/json' : 'text/plain' });
+  response.writeHead(code, { 'Content-Type': code === 200 ? 'application/json' : 'text/plain', 'Connection': 'close' });
   response.end(code === 200 ? JSON.stringify(body) : String(body));
 }
 
@@ -189,7 +192,6 @@ httpServer.on('error', function (error) {
   process.exit(1);
 });
 
-status(0);
 httpServer.listen(port, '127.0.0.1', function () {
   console.log('Tern server listening on port ' + port + ' for ' + dir);
   var files = [dir].concat(include).reduce(function (found, root) { return sources(root, found); }, []);

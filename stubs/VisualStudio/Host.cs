@@ -34,6 +34,7 @@ namespace VisualStudioHost
             var solutionFile = Directory.GetFiles(SolutionFolder, "*.sln").FirstOrDefault();
             SolutionFullName = solutionFile ?? SolutionFolder + "\\" + Path.GetFileName(SolutionFolder) + ".sln";
             Items = new HostItems(this);
+            Editor = new HostEditor(this);
 
             foreach (var projectFile in Directory.GetFiles(SolutionFolder, "*.csproj", SearchOption.AllDirectories).OrderBy(x => x))
             {
@@ -75,6 +76,12 @@ namespace VisualStudioHost
         public IVsMonitorSelection MonitorSelection { get; }
         public IVsActivityLog ActivityLog { get; }
         public HostItems Items { get; }
+        public HostEditor Editor { get; }
+
+        /// <summary>The SVsServiceProvider that Visual Studio hands to the editor extensions it creates.</summary>
+        public IServiceProvider ServiceProvider => new StandIn<IServiceProvider>()
+            .On("GetService", args => (Type)args[0] == typeof(DTE) ? Dte : null)
+            .Object;
         public IReadOnlyList<HostProject> Projects => _projects;
         public string StatusText { get; private set; }
         public List<string> Output { get; } = new List<string>();

@@ -28,6 +28,12 @@ namespace VisualStudioHost
             return _openDocuments.TryGetValue(path, out var text) ? text : File.ReadAllText(path);
         }
 
+        /// <summary>Inserts text into an open document, as typing in the editor does.</summary>
+        public void Insert(string path, int position, string text)
+        {
+            _openDocuments[path] = TextOf(path).Insert(position, text);
+        }
+
         public ProjectItem Item(HostProject project, string path)
         {
             var properties = new Dictionary<string, object> { ["FullPath"] = path };

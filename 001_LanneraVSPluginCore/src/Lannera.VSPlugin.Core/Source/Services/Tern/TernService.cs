@@ -30,7 +30,7 @@ namespace Lannera.VSPlugin.Core.Source.Services.Tern
 
         public int Port
         {
-            get { return _port; }
+            get { return GetPortFromEnvVariable() > 0 ? GetPortFromEnvVariable() : _port; }
         }
 
         public string TernStatusFilePath

@@ -133,7 +133,7 @@ namespace Lannera.VSPlugin.Core.Source.Services.Tern
                 Filter = "*.js",
                 IncludeSubdirectories = true,
                 NotifyFilter = NotifyFilters.FileName | NotifyFilters.DirectoryName
-                               | NotifyFilters.LastWrite | NotifyFilters.LastAccess
+                               | NotifyFilters.LastWrite
             };
 
             fileWatcher.Created += OnJavaScriptFileCreatedOrChanged;
