@@ -27,6 +27,12 @@ namespace PostSharp.Aspects
             [Argument(Source.Triggers)] Attribute[] triggers,
             [Argument(Source.ReturnType)] Type returnType)
         {
+            if (method is ConstructorInfo && method.IsStatic)
+            {
+                // type initializers take no aspects, as with PostSharp's multicasting
+                return target(arguments);
+            }
+
             var property = FindProperty(method);
             var aspects = GetAspects((MemberInfo)property ?? method, triggers, property);
             Func<object> body = () => target(arguments);

@@ -75,6 +75,18 @@ namespace VisualStudioHost
         public IVsOutputWindow OutputWindow { get; }
         public IVsMonitorSelection MonitorSelection { get; }
         public IVsActivityLog ActivityLog { get; }
+
+        /// <summary>Opens documents in the editor for Visual Studio's shell utilities.</summary>
+        public IVsUIShellOpenDocument OpenDocument => new StandIn<IVsUIShellOpenDocument>(typeof(IVsUIShellOpenDocument3))
+            .On("IsDocumentOpen", args => { args[8] = 0; return VSConstants.S_OK; })
+            .On("OpenDocumentViaProject", args =>
+            {
+                Items.Open((string)args[0]);
+                args[5] = new StandIn<IVsWindowFrame>().On("Show", a => VSConstants.S_OK).On("SetProperty", a => VSConstants.S_OK).Object;
+                return VSConstants.S_OK;
+            })
+            .Returns("get_NewDocumentState", () => 0u)
+            .Object;
         public HostItems Items { get; }
         public HostEditor Editor { get; }
 
@@ -97,6 +109,7 @@ namespace VisualStudioHost
             container.AddService(typeof(SVsOutputWindow), OutputWindow);
             container.AddService(typeof(SVsShellMonitorSelection), MonitorSelection);
             container.AddService(typeof(SVsActivityLog), ActivityLog);
+            container.AddService(typeof(SVsUIShellOpenDocument), OpenDocument);
 
             // ServiceProvider.GlobalProvider needs WPF's ThreadHelper, which Mono lacks: fill the package's cache of the global DTE.
             var dteCache = package.GetType().GetFields(BindingFlags.NonPublic | BindingFlags.Static).FirstOrDefault(f => f.FieldType == typeof(DTE2));
@@ -133,7 +146,8 @@ namespace VisualStudioHost
         {
             foreach (var project in _projects)
             {
-                _buildProjConfigBegin.ForEach(handler => handler.DynamicInvoke(project.Name, Configuration, "Any CPU", Configuration));
+                var uniqueName = project.FullName.StartsWith(SolutionFolder) ? project.FullName.Substring(SolutionFolder.Length + 1) : project.FullName;
+                _buildProjConfigBegin.ForEach(handler => handler.DynamicInvoke(uniqueName, Configuration, "Any CPU", Configuration));
             }
             Log.WriteLine("[build] " + action + " done");
             _buildDone.ForEach(handler => handler.DynamicInvoke(scope, action));
