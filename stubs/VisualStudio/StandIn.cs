@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Runtime.Remoting;
 using System.Runtime.Remoting.Messaging;
 using System.Runtime.Remoting.Proxies;
@@ -46,9 +47,13 @@ namespace VisualStudioHost
         {
             var call = (IMethodCallMessage)message;
             Func<object[], object> body;
-            if (call.MethodName == "GetType" && call.ArgCount == 0)
+            if (call.MethodBase.DeclaringType == typeof(object))
             {
-                return new ReturnMessage(typeof(T), null, 0, call.LogicalCallContext, call);
+                var result = call.MethodName == "GetType" ? typeof(T)
+                    : call.MethodName == "ToString" ? typeof(T).Name
+                    : call.MethodName == "GetHashCode" ? RuntimeHelpers.GetHashCode(this)
+                    : (object)ReferenceEquals(call.Args[0], Object);
+                return new ReturnMessage(result, null, 0, call.LogicalCallContext, call);
             }
             if (!_members.TryGetValue(call.MethodName, out body))
             {

@@ -55,15 +55,20 @@ namespace Lannera.VSPlugin.Core.Source.Extensions.Templates
 
         public virtual async Task StartAsync(ExtInfoBase config, IProjectItem projectItem, Action finishCallback)
         {
-            IProject project = projectItem.ContainingProject;
-            CheckAndStoreArguments(config, project, projectItem);
-            BeforeGenerationStarted();
-            await ExecuteLanneraCommandAsync();
-            OnGenerationFinished();
-
-            if (finishCallback != null)
+            try
             {
-                finishCallback();
+                IProject project = projectItem.ContainingProject;
+                CheckAndStoreArguments(config, project, projectItem);
+                BeforeGenerationStarted();
+                await ExecuteLanneraCommandAsync();
+                OnGenerationFinished();
+            }
+            finally
+            {
+                if (finishCallback != null)
+                {
+                    finishCallback();
+                }
             }
         }
 

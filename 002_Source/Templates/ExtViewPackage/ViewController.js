@@ -1,0 +1,4 @@
+Ext.define('$appnamespace$', {
+    extend: 'Ext.app.ViewController',
+    alias: 'controller.$safeitemnamelower$'
+});

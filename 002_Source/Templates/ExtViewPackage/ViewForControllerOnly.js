@@ -1,0 +1,6 @@
+Ext.define('$appnamespace$', {
+    extend: 'Ext.panel.Panel',
+    xtype: '$safeitemnamelower$',
+    controller: '$safeitemnamelower$',
+    title: '$packagename$'
+});

@@ -1,0 +1,5 @@
+Ext.define('$appnamespace$', {
+    extend: 'Ext.panel.Panel',
+    xtype: '$safeitemnamelower$',
+    title: '$packagename$'
+});

@@ -1,0 +1,4 @@
+Ext.define('$appnamespace$', {
+    extend: 'Ext.data.Model',
+    fields: []
+});

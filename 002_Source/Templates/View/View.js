@@ -1,0 +1,4 @@
+Ext.define('$appnamespace$', {
+    extend: 'Ext.panel.Panel',
+    xtype: '$safeitemnamelower$'
+});
