@@ -36,7 +36,7 @@ namespace Lannera.VSPlugin.Core.Source.Infrastructure.Net
 
                 if (!response.IsSuccessStatusCode)
                 {
-                    throw new TernException(Errors.TernError)
+                    throw new TernException(string.Format(Errors.TernError, responseContent, null))
                     {
                         TernMessage = responseContent
                     };
@@ -55,7 +55,7 @@ namespace Lannera.VSPlugin.Core.Source.Infrastructure.Net
                 
                 if (!response.IsSuccessStatusCode)
                 {
-                    throw new TernException(Errors.TernError)
+                    throw new TernException(string.Format(Errors.TernError, responseContent, null))
                     {
                         TernMessage = responseContent
                     };
