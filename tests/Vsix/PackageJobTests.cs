@@ -182,9 +182,11 @@ namespace Lannera.Tests.Vsix
 
                 host.OpenSolution();
                 Assert.True(plugin.Get<IParserService>().IsStarted);
+                host.Build(vsBuildAction.vsBuildActionBuild);
                 host.Build(vsBuildAction.vsBuildActionRebuildAll);
 
-                Assert.True(File.Exists(plugin.Folder.Combine("Web", "Web.wpp.targets")));
+                var profile = File.ReadAllText(plugin.Folder.Combine("Web", "Web.wpp.targets"));
+                Assert.Single(profile.Split(new[] { "<ExcludeFromPackageFolders " }, StringSplitOptions.None).Skip(1));
                 Assert.True(CmdJobTests.WaitFor(() => File.Exists(app + "\\build\\production\\Shop\\app.js")));
                 Assert.True(CmdJobTests.WaitFor(() => plugin.Get<IParserService>().GetParsingProgress() == 100));
                 System.Threading.Thread.Sleep(1000);

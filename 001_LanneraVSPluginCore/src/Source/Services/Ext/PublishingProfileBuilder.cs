@@ -57,6 +57,7 @@ namespace Lannera.VSPlugin.Core.Source.Services.Ext {
             var workspaceRoots = _apps.Select(x => _extService.GetWorkspaceDirectory(x)).Where(x => x != null).Distinct().ToList();
             var standAloneApps = _apps.Where(x => _extService.GetWorkspaceDirectory(x) == null).ToList();
             
+            _workspacesAndStandAloneApps.Clear();
             _workspacesAndStandAloneApps.AddRange(workspaceRoots);
             _workspacesAndStandAloneApps.AddRange(standAloneApps);
 
