@@ -25,6 +25,20 @@ namespace Lannera.Tests
         }
     }
 
+    public static class Wait
+    {
+        /// <summary>Waits until the condition holds, for at most the given seconds; tells whether it holds.</summary>
+        public static bool For(Func<bool> condition, int seconds = 20)
+        {
+            var end = DateTime.Now.AddSeconds(seconds);
+            while (!condition() && DateTime.Now < end)
+            {
+                System.Threading.Thread.Sleep(100);
+            }
+            return condition();
+        }
+    }
+
     /// <summary>A temporary folder, given as Windows gives paths.</summary>
     public sealed class TempFolder : IDisposable
     {

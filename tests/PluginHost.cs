@@ -51,7 +51,7 @@ namespace Lannera.Tests
             if (parser.IsStarted)
             {
                 // the parser starts watching its status file some time after it appears: let it, before the folder goes
-                Cmd.CmdJobTests.WaitFor(() => File.Exists(Folder.Combine(".lannera", "temp", ".ide", "status.json")));
+                Wait.For(() => File.Exists(Folder.Combine(".lannera", "temp", ".ide", "status.json")));
                 System.Threading.Thread.Sleep(1000);
             }
             parser.StopParser();

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using System.Threading.Tasks;
 using Lannera.VSPlugin.Core.Contracts.DTO;
 using Lannera.VSPlugin.Core.Contracts.Services;
@@ -220,9 +219,9 @@ namespace Lannera.Tests.Cmd
                 var command = plugin.Get<ILanneraCommand>();
 
                 command.StartAppWatch(app, enableInspector: true, enableFashion: true);
-                Assert.True(WaitFor(() => plugin.Host.Output.Any(line => line.Contains("Waiting for changes"))));
+                Assert.True(Wait.For(() => plugin.Host.Output.Any(line => line.Contains("Waiting for changes"))));
                 File.AppendAllText(app + "\\app\\Application.js", "\n// changed\n");
-                Assert.True(WaitFor(() => plugin.Host.Output.Any(line => line.Contains("Rebuilding after change"))));
+                Assert.True(Wait.For(() => plugin.Host.Output.Any(line => line.Contains("Rebuilding after change"))));
                 Assert.True(command.AppWatchRunning(app));
                 Assert.Contains(plugin.Host.Output, line => line.Contains("app watch --inspector --fashion"));
 
@@ -245,16 +244,6 @@ namespace Lannera.Tests.Cmd
 
                 Assert.Contains("PresentationFramework", exception.Message);
             }
-        }
-
-        public static bool WaitFor(Func<bool> condition, int seconds = 20)
-        {
-            var end = DateTime.Now.AddSeconds(seconds);
-            while (!condition() && DateTime.Now < end)
-            {
-                Thread.Sleep(100);
-            }
-            return condition();
         }
     }
 }

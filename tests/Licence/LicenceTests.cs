@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Web;
-using Lannera.Tests.Cmd;
 using Lannera.VSIX.Source.Navigation;
 using Lannera.VSPlugin.Core.Contracts.Services;
 using Lannera.VSPlugin.Core.Contracts.Views;
@@ -50,7 +49,7 @@ namespace Lannera.Tests.Licence
             {
                 var licence = (LicenseService)Services.Get<ILicenseService>();
                 licence.LicenseUrl = "http://127.0.0.1:" + port + "/api/license/index.php";
-                Assert.True(CmdJobTests.WaitFor(() => { lock (requests) return requests.Count > 0; }));
+                Assert.True(Wait.For(() => { lock (requests) return requests.Count > 0; }));
 
                 Assert.False(licence.DownloadLicense("ann", "secret", out var registration));
                 Assert.False(licence.DownloadLicense("ann", "secret", out var activation, " CODE-1 "));

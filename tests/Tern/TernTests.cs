@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using Lannera.Tests.Cmd;
 using Lannera.VSIX.Source.IntelliSense.QuickInfo;
 using Lannera.VSIX.Source.IntelliSense.SignatureHelp;
 using Lannera.VSPlugin.Core.Contracts.Infrastructure;
@@ -49,7 +48,7 @@ namespace Lannera.Tests.Tern
         {
             var parser = Plugin.Get<IParserService>();
             parser.StartParser(Plugin.Folder.Path);
-            Assert.True(CmdJobTests.WaitFor(() => parser.IsReady && parser.GetParsingProgress() == 100));
+            Assert.True(Wait.For(() => parser.IsReady && parser.GetParsingProgress() == 100));
         }
 
         public void Dispose() => Plugin.Dispose();
@@ -76,19 +75,19 @@ namespace Lannera.Tests.Tern
                 var parser = TernServiceWith(shop.Plugin, logged, new List<string>());
 
                 parser.StartParser(shop.Plugin.Folder.Path);
-                Assert.True(CmdJobTests.WaitFor(() => parser.IsReady && logged.Any(line => line == "Parsed 3 files")));
+                Assert.True(Wait.For(() => parser.IsReady && logged.Any(line => line == "Parsed 3 files")));
                 Thread(500);
                 var status = shop.Plugin.Folder.Combine(".lannera", "temp", ".ide", "status.json");
                 File.WriteAllText(status, "{ \"pctComplete\": 40 }");
-                Assert.True(CmdJobTests.WaitFor(() => shop.Plugin.Log.ToString().Contains(Texts.ParsingJSFiles + " 40/100")));
+                Assert.True(Wait.For(() => shop.Plugin.Log.ToString().Contains(Texts.ParsingJSFiles + " 40/100")));
                 Assert.True(parser.IsParsing);
                 File.WriteAllText(status, "{ \"pctComplete\": 100 }");
-                Assert.True(CmdJobTests.WaitFor(() => shop.Plugin.Host.StatusText == Texts.Ready));
+                Assert.True(Wait.For(() => shop.Plugin.Host.StatusText == Texts.Ready));
 
                 parser.StopParser();
 
                 Assert.False(parser.IsStarted);
-                Assert.True(CmdJobTests.WaitFor(() => logged.Contains("Tern server stopped")));
+                Assert.True(Wait.For(() => logged.Contains("Tern server stopped")));
             }
         }
 
@@ -100,15 +99,15 @@ namespace Lannera.Tests.Tern
                 var logged = new List<string>();
                 var parser = TernServiceWith(shop.Plugin, logged, new List<string>());
                 parser.StartParser(shop.Plugin.Folder.Path);
-                Assert.True(CmdJobTests.WaitFor(() => parser.IsReady));
+                Assert.True(Wait.For(() => parser.IsReady));
                 Thread(500);
                 File.WriteAllText(shop.Plugin.Folder.Combine(".lannera", "temp", ".ide", "status.json"), "{ \"pctComplete\": 50 }");
 
                 parser.RestartParser(shop.Plugin.Folder.Path);
-                Assert.True(CmdJobTests.WaitFor(() => parser.IsReady && parser.GetParsingProgress() == 100));
+                Assert.True(Wait.For(() => parser.IsReady && parser.GetParsingProgress() == 100));
                 parser.StopParser();
 
-                Assert.True(CmdJobTests.WaitFor(() => logged.Contains("Tern server stopped")));
+                Assert.True(Wait.For(() => logged.Contains("Tern server stopped")));
                 Thread(500);
                 Assert.Equal(1, logged.Count(line => line == "Tern server stopped"));
             }
@@ -126,7 +125,7 @@ namespace Lannera.Tests.Tern
 
                 parser.StartParser(shop.Plugin.Folder.Path);
 
-                Assert.True(CmdJobTests.WaitFor(() => messages.Count > 0));
+                Assert.True(Wait.For(() => messages.Count > 0));
                 Assert.StartsWith(Errors.ResourceManager.GetString(error).Split('\'')[0], messages.Single());
                 Assert.False(parser.IsStarted);
                 Assert.True(File.Exists(shop.Plugin.Folder.Combine(".lannera", "temp", ".ide", "status.json")));
@@ -193,10 +192,10 @@ namespace Lannera.Tests.Tern
                 {
                     var parser = shop.Plugin.Get<IParserService>();
                     parser.StartParser(shop.Plugin.Folder.Path);
-                    Assert.True(CmdJobTests.WaitFor(() => parser.IsReady && parser.GetParsingProgress() == 100));
+                    Assert.True(Wait.For(() => parser.IsReady && parser.GetParsingProgress() == 100));
 
                     Assert.Equal(port, parser.Port);
-                    Assert.True(CmdJobTests.WaitFor(() => shop.Tern.GetCompletions(shop.CartPath, shop.FormatInCart).Count == 1));
+                    Assert.True(Wait.For(() => shop.Tern.GetCompletions(shop.CartPath, shop.FormatInCart).Count == 1));
                 }
                 finally
                 {
@@ -239,9 +238,9 @@ namespace Lannera.Tests.Tern
                 File.WriteAllText(shop.CartPath, cart);
 
                 outside.Write("Tax.js", "Ext.define('Shop.util.Tax', { rate: 0.2 });");
-                Assert.True(CmdJobTests.WaitFor(() => tern.GetType(shop.CartPath, rate).Type == "number"));
+                Assert.True(Wait.For(() => tern.GetType(shop.CartPath, rate).Type == "number"));
                 File.Delete(outside.Combine("Tax.js"));
-                Assert.True(CmdJobTests.WaitFor(() => tern.GetType(shop.CartPath, rate).Type == "?"));
+                Assert.True(Wait.For(() => tern.GetType(shop.CartPath, rate).Type == "?"));
 
                 monitor.Suspend();
                 outside.Write("Tax.js", "Ext.define('Shop.util.Tax', { rate: 0.2 });");
@@ -249,7 +248,7 @@ namespace Lannera.Tests.Tern
                 Assert.Equal("?", tern.GetType(shop.CartPath, rate).Type);
                 monitor.Enable();
                 File.AppendAllText(outside.Combine("Tax.js"), "\n");
-                Assert.True(CmdJobTests.WaitFor(() => tern.GetType(shop.CartPath, rate).Type == "number"));
+                Assert.True(Wait.For(() => tern.GetType(shop.CartPath, rate).Type == "number"));
                 monitor.Close();
             }
         }

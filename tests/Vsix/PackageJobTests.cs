@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
 using EnvDTE;
-using Lannera.Tests.Cmd;
 using Lannera.VSIX.Source;
 using Lannera.VSIX.Source.Infrastructure;
 using Lannera.VSIX.Source.Menus;
@@ -76,7 +75,7 @@ namespace Lannera.Tests.Vsix
                 Assert.Contains("lanneraNature=\"True\"", File.ReadAllText(plugin.Project.FullName));
                 Assert.True(plugin.Get<IParserService>().IsStarted);
                 Assert.Equal(Texts.RemoveLanneraNature, Queried(nature).Text);
-                Assert.True(CmdJobTests.WaitFor(() => plugin.Get<IParserService>().GetParsingProgress() == 100));
+                Assert.True(Wait.For(() => plugin.Get<IParserService>().GetParsingProgress() == 100));
                 System.Threading.Thread.Sleep(1000);
 
                 nature.Invoke();
@@ -187,8 +186,8 @@ namespace Lannera.Tests.Vsix
 
                 var profile = File.ReadAllText(plugin.Folder.Combine("Web", "Web.wpp.targets"));
                 Assert.Single(profile.Split(new[] { "<ExcludeFromPackageFolders " }, StringSplitOptions.None).Skip(1));
-                Assert.True(CmdJobTests.WaitFor(() => File.Exists(app + "\\build\\production\\Shop\\app.js")));
-                Assert.True(CmdJobTests.WaitFor(() => plugin.Get<IParserService>().GetParsingProgress() == 100));
+                Assert.True(Wait.For(() => File.Exists(app + "\\build\\production\\Shop\\app.js")));
+                Assert.True(Wait.For(() => plugin.Get<IParserService>().GetParsingProgress() == 100));
                 System.Threading.Thread.Sleep(1000);
 
                 host.CloseSolution();
