@@ -9,8 +9,10 @@ using Lannera.Tests.Cmd;
 using Lannera.Tests.Tern;
 using Lannera.VSPlugin.Core.Contracts.DTO;
 using Lannera.VSPlugin.Core.Contracts.Infrastructure;
+using Lannera.VSPlugin.Core.Contracts.Services;
 using Lannera.VSPlugin.Core.Resources;
 using Lannera.VSPlugin.Core.Source.Extensions.Templates;
+using Lannera.VSPlugin.Core.Source.Services.Tern;
 using Lannera.VSPlugin.Core.Source.Validation;
 using Lannera.VSPlugin.Core.Source.ViewModels.ModelGenerator;
 using Lannera.VSPlugin.Wizards.Source;
@@ -84,11 +86,16 @@ namespace Lannera.Tests.Wizards
                 Directory.CreateDirectory(site.Folder);
                 var wizard = new ExtAppWebSiteWizard();
                 Set(wizard, "_extAppInfo", CmdJobTests.AppInfo(plugin, site.Folder));
+                var monitor = plugin.Get<IFileMonitor>();
+                monitor.Initialize(site.Folder);
 
                 wizard.ProjectFinishedGenerating(site.Project);
 
                 Assert.True(File.Exists(plugin.Folder.Combine("Site", "Site.wpp.targets")));
                 Assert.Equal(1, site.WebSiteRefreshes);
+                var watchers = (List<FileSystemWatcher>)typeof(FileMonitor).GetField("_fileWatchers", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(monitor);
+                Assert.All(watchers, watcher => Assert.True(watcher.EnableRaisingEvents));
+                monitor.Close();
                 var log = File.ReadAllText(Path.Combine(Constants.WorkingDirectory, "Logs", DateTime.Today.ToString("yyyy-MM-dd") + ".log"));
                 Assert.Contains("Mixpanel New Ext App Web Site", log);
             }

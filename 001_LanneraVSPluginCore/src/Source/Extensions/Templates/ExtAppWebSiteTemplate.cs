@@ -23,6 +23,7 @@ namespace Lannera.VSPlugin.Core.Source.Extensions.Templates
             _project.Save();
             _parserService.RestartParser(_config.SolutionLocation);
             _publishingProfileBuilder.BuildProfile(_project);
+            _fileMonitor.Enable();
         }
 
         private void ShowStatusReady()
