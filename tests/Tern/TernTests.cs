@@ -152,7 +152,8 @@ namespace Lannera.Tests.Tern
                 Assert.Equal(new[] { "amount", "currency" }, type.Params.Select(p => p.Name));
                 Assert.Equal("string", type.Return.Type);
                 Assert.Equal("https://docs.vendor.example/extjs/Ext.html#method-define", tern.GetDocumentation(shop.CartPath, 6).Url);
-                Assert.Equal("Shop", tern.GetNamespace(Path.GetDirectoryName(shop.CartPath)));
+                Assert.Equal("Shop.view", tern.GetNamespace(Path.GetDirectoryName(shop.CartPath)));
+                Assert.Equal("Shop.view.main", tern.GetNamespace(shop.Plugin.Folder.Combine("Web", "Shop", "classic", "src", "view", "main")));
             }
         }
 

@@ -152,8 +152,8 @@ namespace Lannera.Tests.Wizards
                 // the Sass file is opened through Package.GetGlobalService, which needs WPF's ThreadHelper on Mono
                 AssertStoppedAtItsWindow(wizard.RunFinished);
 
-                Assert.StartsWith("Ext.define('Shop.Main', {", File.ReadAllText(files["View.js"]));
-                Assert.StartsWith("Ext.define('Shop.MainModel', {", File.ReadAllText(files["ViewModel.js"]));
+                Assert.StartsWith("Ext.define('Shop.view.main.Main', {", File.ReadAllText(files["View.js"]));
+                Assert.StartsWith("Ext.define('Shop.view.main.MainModel', {", File.ReadAllText(files["ViewModel.js"]));
                 var sass = plugin.Folder.Combine("Web", "Shop", "sass", "src", "view", "main", "Main.scss");
                 Assert.True(File.Exists(sass));
                 Assert.Contains(sass, plugin.Project.AddedFiles);
@@ -178,7 +178,7 @@ namespace Lannera.Tests.Wizards
 
                 wizard.ProjectItemFinishedGenerating(plugin.Project.Item(model));
 
-                Assert.Equal("Ext.define('Shop.Sdk', {\n    extend: 'Ext.data.Model',\n    fields: [\n"
+                Assert.Equal("Ext.define('Shop.model.Sdk', {\n    extend: 'Ext.data.Model',\n    fields: [\n"
                     + "        { name: 'path', type: 'string' },\n        { name: 'name', type: 'string' },\n"
                     + "        { name: 'version', type: 'string' },\n        { name: 'majorVersion', type: 'float' }\n    ]\n});\n",
                     File.ReadAllText(model));
