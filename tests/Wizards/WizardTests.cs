@@ -17,6 +17,7 @@ using Lannera.VSPlugin.Core.Source.Validation;
 using Lannera.VSPlugin.Core.Source.ViewModels.ModelGenerator;
 using Lannera.VSPlugin.Wizards.Source;
 using Lannera.VSPlugin.Wizards.Source.Adapters;
+using Lannera.VSPlugin.Wizards.Source.Utils;
 using Microsoft.VisualStudio.TemplateWizard;
 using Xunit;
 using Constants = Lannera.VSPlugin.Core.Source.Constants;
@@ -157,6 +158,25 @@ namespace Lannera.Tests.Wizards
                 var sass = plugin.Folder.Combine("Web", "Shop", "sass", "src", "view", "main", "Main.scss");
                 Assert.True(File.Exists(sass));
                 Assert.Contains(sass, plugin.Project.AddedFiles);
+            }
+        }
+
+        [Fact]
+        public void ViewItemGetsItsFolderNamespaceAndEveryParameterFilled()
+        {
+            using (var shop = new ShopSolution())
+            {
+                shop.StartParser();
+                var plugin = shop.Plugin;
+                var replacements = Replacements(plugin, "Basket");
+                new ExtItemWizard().RunStarted(null, replacements, WizardRunKind.AsNewItem, new object[] { Path.Combine(Templates, "View", "View.vstemplate") });
+                var view = plugin.Folder.Write("Web\\Shop\\app\\view\\Basket.js",
+                    replacements.Aggregate(File.ReadAllText(Path.Combine(Templates, "View", "View.js")), (text, parameter) => text.Replace(parameter.Key, parameter.Value)));
+
+                // ExtItemWizard.ProjectItemFinishedGenerating asks about Sass in a WPF window first, so its namespace step runs here alone
+                WizardUtils.FixAppNamespaceInProjectItem(plugin.Project.Item(view), shop.Tern);
+
+                Assert.Equal("Ext.define('Shop.view.Basket', {\n    extend: 'Ext.panel.Panel',\n    xtype: 'Basket'\n});\n", File.ReadAllText(view));
             }
         }
 

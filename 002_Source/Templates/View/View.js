@@ -1,4 +1,4 @@
 Ext.define('$appnamespace$', {
     extend: 'Ext.panel.Panel',
-    xtype: '$safeitemnamelower$'
+    xtype: '$safeitemname$'
 });
