@@ -63,6 +63,7 @@ namespace Lannera.Tests.Vsix
         [Fact]
         public void LanneraNatureIsAddedAndRemovedWithTheParser()
         {
+            using (var elsewhere = new TempFolder())
             using (var plugin = new PluginHost())
             {
                 ProjectCommands.Initialize(plugin.Package);
@@ -78,7 +79,21 @@ namespace Lannera.Tests.Vsix
                 Assert.True(Wait.For(() => plugin.Get<IParserService>().GetParsingProgress() == 100));
                 System.Threading.Thread.Sleep(1000);
 
-                nature.Invoke();
+                // a web site outside the solution folder is included in Tern's config while it has the nature
+                var site = plugin.Host.AddWebSite(elsewhere.Combine("site"));
+                Directory.CreateDirectory(site.Folder);
+                var config = plugin.Folder.Combine(".lannera", "ide", "config.json");
+                plugin.Host.Select(site);
+                Queried(nature).Invoke();
+                Assert.Contains(Path.GetFileName(elsewhere.Path), File.ReadAllText(config));
+                Assert.True(Wait.For(() => plugin.Get<IParserService>().GetParsingProgress() == 100));
+                System.Threading.Thread.Sleep(1000);
+
+                Queried(nature).Invoke();
+
+                Assert.DoesNotContain(Path.GetFileName(elsewhere.Path), File.ReadAllText(config));
+                plugin.Host.Select(plugin.Project);
+                Queried(nature).Invoke();
 
                 Assert.Contains("lanneraNature=\"False\"", File.ReadAllText(plugin.Project.FullName));
                 Assert.False(plugin.Get<IParserService>().IsStarted);

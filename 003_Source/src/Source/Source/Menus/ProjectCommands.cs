@@ -70,7 +70,7 @@ namespace Lannera.VSIX.Source.Menus
                 if (_project.IsLanneraNature)
                 {
                     _project.IsLanneraNature = false;
-                    _extService.RemoveExternalSdkPath(Path.GetDirectoryName(_solution.FullName), Path.GetDirectoryName(_project.FullName));                    
+                    _extService.RemoveExternalSdkPath(Path.GetDirectoryName(_solution.FullName), _project.IsWebSite ? _project.FullName : Path.GetDirectoryName(_project.FullName));                    
                 }
                 else
                 {
