@@ -3,7 +3,7 @@
 // an HTTP server on localhost that hands the analysis to the tern package. It loads the solution's .js files
 // (and the external paths of .lannera/ide/config.json), reports its progress in .lannera/temp/.ide/status.json,
 // answers tern's protocol (POST / with {query, files}) in the shapes the plug-in reads, and GET /namespace?dir=
-// with the name in app.json of the app holding that folder. Ext.define and Ext.create are modelled for tern.
+// with that folder's namespace in the app holding it. Ext.define and Ext.create are modelled for tern.
 'use strict';
 var fs = require('fs');
 var path = require('path');
