@@ -157,11 +157,11 @@ function normalize(request) {
 
 // the app's name, then the folder's path below the app's source folder (app, classic/src, modern/src), as Ext's loader maps classes to files
 function namespaceOf(folder) {
-  for (var current = local(folder), below = []; current && current !== path.dirname(current); below.unshift(path.basename(current)), current = path.dirname(current)) {
+  for (var current = local(folder); current && current !== path.dirname(current); current = path.dirname(current)) {
     var appJson = path.join(current, 'app.json');
     if (!fs.existsSync(appJson)) continue;
-    var source = /^(app|classic\/src|modern\/src)(\/|$)/.exec(below.join('/'));
-    return [JSON.parse(fs.readFileSync(appJson, 'utf8')).name].concat(source ? below.slice(source[1].split('/').length) : []).join('.');
+    var below = /^(?:app|classic\/src|modern\/src)\/(.+)$/.exec(path.relative(current, local(folder)));
+    return [JSON.parse(fs.readFileSync(appJson, 'utf8')).name].concat(below ? below[1].split('/') : []).join('.');
   }
   return null;
 }
