@@ -34,7 +34,9 @@ namespace Lannera.VSPlugin.Wizards.Source.Utils
             uint pitemId;
             IntPtr ppHier;
             monitorSelection.GetCurrentSelection(out itemId, out pitemId, out ppMIS, out ppHier);
-            var selectedItem = Marshal.GetTypedObjectForIUnknown(itemId, typeof(IVsHierarchy)) as IVsHierarchy;
+            var selectedItem = itemId == IntPtr.Zero ? null : Marshal.GetTypedObjectForIUnknown(itemId, typeof(IVsHierarchy)) as IVsHierarchy;
+            if (itemId != IntPtr.Zero) Marshal.Release(itemId);
+            if (ppHier != IntPtr.Zero) Marshal.Release(ppHier);
             if (selectedItem != null)
             {
                 ErrorHandler.ThrowOnFailure(selectedItem.GetProperty(pitemId, (int)__VSHPROPID.VSHPROPID_ExtObject,

@@ -188,7 +188,7 @@ namespace Lannera.VSPlugin.Wizards.Source.Adapters
                 XmlNode folderNode = projectDoc.CreateNode(XmlNodeType.Element, "Folder",
                         "http://schemas.microsoft.com/developer/msbuild/2003");
                 XmlAttribute attribute = projectDoc.CreateAttribute("Include");
-                attribute.Value = new DirectoryInfo(folderToAdd).Name;
+                attribute.Value = folderToAdd.Replace(Path.GetDirectoryName(_projectFilePath) + "\\", string.Empty);
                 if (folderNode.Attributes != null)
                 {
                     folderNode.Attributes.Append(attribute);

@@ -68,7 +68,10 @@ namespace Lannera.VSPlugin.Wizards.Source
             var packageWizard = new PackageWizardForm(_extPackageInfo.Name);
             var dialogResult = packageWizard.ShowModal();
             if (dialogResult != true)
+            {
+                projectItem.Delete();
                 throw new WizardBackoutException();
+            }
 
             _extPackageInfo.Type = packageWizard.ViewModel.PackageType;
             _extPackageInfo.CmdLocation = packageWizard.ViewModel.CmdLocation;
