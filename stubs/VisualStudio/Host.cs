@@ -146,8 +146,7 @@ namespace VisualStudioHost
         {
             foreach (var project in _projects)
             {
-                var uniqueName = project.FullName.StartsWith(SolutionFolder) ? project.FullName.Substring(SolutionFolder.Length + 1) : project.FullName;
-                _buildProjConfigBegin.ForEach(handler => handler.DynamicInvoke(uniqueName, Configuration, "Any CPU", Configuration));
+                _buildProjConfigBegin.ForEach(handler => handler.DynamicInvoke(project.UniqueName, Configuration, "Any CPU", Configuration));
             }
             Log.WriteLine("[build] " + action + " done");
             _buildDone.ForEach(handler => handler.DynamicInvoke(scope, action));

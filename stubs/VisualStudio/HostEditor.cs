@@ -48,8 +48,10 @@ namespace VisualStudioHost
             {
                 var stand = new StandIn<ITextBuffer>();
                 buffer = _buffers[path] = stand.Object;
+                var properties = new PropertyCollection();
+                properties.AddProperty(typeof(ITextDocument), new StandIn<ITextDocument>().Returns("get_FilePath", () => path).Object);
                 stand.Returns("get_CurrentSnapshot", () => Snapshot(buffer, _host.Items.TextOf(path)))
-                    .Returns("get_Properties", () => new PropertyCollection());
+                    .Returns("get_Properties", () => properties);
             }
             return buffer;
         }

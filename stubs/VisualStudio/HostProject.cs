@@ -34,6 +34,7 @@ namespace VisualStudioHost
             var project = new StandIn<Project>()
                 .Returns("get_Name", () => Name)
                 .Returns("get_FullName", () => FullName)
+                .Returns("get_UniqueName", () => UniqueName)
                 .Returns("get_Kind", () => IsWebSite ? WebSiteKind : CSharpKind)
                 .Returns("get_Properties", () => PropertyBag(_properties))
                 .Returns("get_Globals", () => Globals)
@@ -48,6 +49,8 @@ namespace VisualStudioHost
 
         public string Name { get; }
         public string FullName { get; }
+        /// <summary>The name the build events give: the path below the solution folder, else the full name.</summary>
+        public string UniqueName => FullName.StartsWith(_host.SolutionFolder) ? FullName.Substring(_host.SolutionFolder.Length + 1) : FullName;
         public string Folder { get; }
         public bool IsWebSite { get; }
         public Project Project { get; }

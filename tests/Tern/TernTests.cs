@@ -262,6 +262,8 @@ namespace Lannera.Tests.Tern
                 shop.StartParser();
                 var host = shop.Plugin.Host;
                 host.Items.Open(shop.CartPath);
+                // the pointer rests on Cart while Price is the active document
+                host.Items.Open(shop.PricePath);
                 host.Editor.Caret = shop.FormatInCart;
                 var buffer = host.Editor.Buffer(shop.CartPath);
                 var provider = new QuickInfoSourceProvider { NavigatorService = host.Editor.NavigatorService, ServiceProvider = host.ServiceProvider };
@@ -271,6 +273,7 @@ namespace Lannera.Tests.Tern
 
                 Assert.Equal("fn(amount: number, currency: string) -> string", content.Single());
                 Assert.Equal("format", span.GetText(buffer.CurrentSnapshot));
+                Assert.Equal("number", shop.Tern.GetType(shop.PricePath, ShopSolution.Price.LastIndexOf("amount", StringComparison.Ordinal) + 2).Type);
             }
         }
 
@@ -294,6 +297,13 @@ namespace Lannera.Tests.Tern
                 Assert.Contains("[signature help] format(amount: number, currency: string) -> string", shop.Plugin.Log.ToString());
                 host.Editor.Type(handler, ')');
                 Assert.Contains("[signature help] dismissed", shop.Plugin.Log.ToString());
+
+                // '(' typed before an existing call: the signature applies up to the end of its line, not of the file
+                var wrap = shop.Plugin.Folder.Write("Web\\Shop\\app\\view\\Wrap.js", "Ext.define('Shop.view.Wrap', {\n    pay: function (total) {\n        return Shop.util.Price.format(Math.abs(total);\n    }\n});\n");
+                host.Items.Open(wrap);
+                host.Editor.Caret = File.ReadAllText(wrap).IndexOf("Math", StringComparison.Ordinal);
+                var signature = host.Editor.SignatureHelpBroker.TriggerSignatureHelp(host.Editor.TextView(wrap)).Signatures.Single();
+                Assert.Equal("Math.abs(total);", signature.ApplicableToSpan.GetText(host.Editor.Buffer(wrap).CurrentSnapshot));
             }
         }
 

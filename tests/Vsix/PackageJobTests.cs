@@ -192,6 +192,11 @@ namespace Lannera.Tests.Vsix
                 var host = plugin.Host;
                 new Lannera.VSPlugin.Wizards.Source.Adapters.ProjectAdapter(plugin.Project.Project).IsLanneraNature = true;
                 host.Configuration = "Release";
+                // web sites whose names end alike: each build event reaches its own
+                plugin.Folder.Write("Site\\Shop\\app.json", "{ \"name\": \"Shop\" }");
+                plugin.Folder.Write("Site\\Shop\\app.js", "");
+                host.AddWebSite(plugin.Folder.Combine("Site"));
+                Directory.CreateDirectory(host.AddWebSite(plugin.Folder.Combine("OldSite")).Folder);
                 VsEventHandler.Initialize(plugin.Package);
 
                 host.OpenSolution();
@@ -199,6 +204,7 @@ namespace Lannera.Tests.Vsix
                 host.Build(vsBuildAction.vsBuildActionBuild);
                 host.Build(vsBuildAction.vsBuildActionRebuildAll);
 
+                Assert.True(File.Exists(plugin.Folder.Combine("Site", "Site.wpp.targets")));
                 var profile = File.ReadAllText(plugin.Folder.Combine("Web", "Web.wpp.targets"));
                 Assert.Single(profile.Split(new[] { "<ExcludeFromPackageFolders " }, StringSplitOptions.None).Skip(1));
                 Assert.True(Wait.For(() => File.Exists(app + "\\build\\production\\Shop\\app.js")));

@@ -216,7 +216,7 @@ namespace Lannera.VSIX.Source.Menus
 			{
 				try
 				{
-					_apps = _solution.Projects.SelectMany(p => p.GetExtApps()).ToDictionary(x => _extService.GetExtAppName(x), y => y);
+					_apps = _solution.Projects.SelectMany(p => p.GetExtApps()).GroupBy(x => _extService.GetExtAppName(x)).ToDictionary(x => x.Key, y => y.First());
 				}
 				catch (Exception)
 				{

@@ -98,6 +98,12 @@ namespace Lannera.VSIX.Source.IntelliSense.SignatureHelp
 				s = snapshot.GetText(position, 1);
 				if (s == "(")
 					balance++;
+				else if (s == ")" && balance > 0)
+				{
+					// the end of a nested call, not of the method
+					balance--;
+					s = null;
+				}
 
 				position++;
 			}
@@ -121,6 +127,12 @@ namespace Lannera.VSIX.Source.IntelliSense.SignatureHelp
 				s = snapshot.GetText(position, 1);
 				if (s == ")")
 					balance++;
+				else if (s == "(" && balance > 0)
+				{
+					// the start of a nested call, not of the method
+					balance--;
+					s = null;
+				}
 				position--;
 			}
 

@@ -35,8 +35,8 @@ namespace Lannera.VSIX.Source.IntelliSense.QuickInfo
         {
             get
             {
-                EnvDTE80.DTE2 dte = (EnvDTE80.DTE2)_provider.ServiceProvider.GetService(typeof(EnvDTE.DTE));
-                return dte.ActiveDocument.FullName;
+                // the document of the hovered buffer, which need not be the active one
+                return _subjectBuffer.Properties.GetProperty<ITextDocument>(typeof(ITextDocument)).FilePath;
             }
         }
 

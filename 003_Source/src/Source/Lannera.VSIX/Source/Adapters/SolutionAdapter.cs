@@ -77,7 +77,7 @@ namespace Lannera.VSIX.Source.Adapters
         {
             return
                 GetAllProjectsInFlatList(Solution.Projects.OfType<Project>())
-                    .Where(p => p.FullName.EndsWith(name, StringComparison.InvariantCultureIgnoreCase))
+                    .Where(p => p.UniqueName.Equals(name, StringComparison.InvariantCultureIgnoreCase))
                     .Select(p => new ProjectAdapter(p))
                     .SingleOrDefault();
         }
@@ -95,7 +95,7 @@ namespace Lannera.VSIX.Source.Adapters
 
                 try
                 {
-                    var projects = VSIXPackage.Dte.Solution.Adapt().Projects;
+                    var projects = Projects;
                     foreach (var project in projects)
                     {
                         CopyProjectToTemporaryDirectory(project);

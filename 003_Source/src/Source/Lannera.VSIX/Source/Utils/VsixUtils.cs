@@ -37,17 +37,25 @@ namespace Lannera.VSIX.Source.Utils
                 return false;
             }
 
-            IntPtr hierarchyPointer;
+            IntPtr hierarchyPointer = IntPtr.Zero;
             IVsMultiItemSelect multiItemSelect;
-            IntPtr selectionContainer;
-            if (ErrorHandler.Failed(monitorSelection.GetCurrentSelection(out hierarchyPointer, out itemId, out multiItemSelect, out selectionContainer))
-                || hierarchyPointer == IntPtr.Zero || multiItemSelect != null || itemId == VSConstants.VSITEMID_SELECTION)
+            IntPtr selectionContainer = IntPtr.Zero;
+            try
             {
-                return false;
-            }
+                if (ErrorHandler.Failed(monitorSelection.GetCurrentSelection(out hierarchyPointer, out itemId, out multiItemSelect, out selectionContainer))
+                    || hierarchyPointer == IntPtr.Zero || multiItemSelect != null || itemId == VSConstants.VSITEMID_SELECTION)
+                {
+                    return false;
+                }
 
-            hierarchy = Marshal.GetObjectForIUnknown(hierarchyPointer) as IVsHierarchy;
-            return hierarchy != null;
+                hierarchy = Marshal.GetObjectForIUnknown(hierarchyPointer) as IVsHierarchy;
+                return hierarchy != null;
+            }
+            finally
+            {
+                if (hierarchyPointer != IntPtr.Zero) Marshal.Release(hierarchyPointer);
+                if (selectionContainer != IntPtr.Zero) Marshal.Release(selectionContainer);
+            }
         }
 
         /// <summary>
@@ -77,6 +85,7 @@ namespace Lannera.VSIX.Source.Utils
             }
 
             var textBuffer = Marshal.GetObjectForIUnknown(documentData) as IVsTextBuffer;
+            Marshal.Release(documentData);
             var componentModel = (IComponentModel)serviceProvider.GetService(typeof(SComponentModel));
             return textBuffer == null ? null : componentModel.GetService<IVsEditorAdaptersFactoryService>().GetDocumentBuffer(textBuffer);
         }
