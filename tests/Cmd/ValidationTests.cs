@@ -28,6 +28,11 @@ namespace Lannera.Tests.Cmd
                 var viewModel = new WorkspaceWizardViewModel(Store);
 
                 Assert.Equal(error == null ? null : Errors.ResourceManager.GetString(error), viewModel["CmdLocation"]);
+
+                // without lannera.exe an old Cmd fails two rules: the exception keeps the first, as the form shows it
+                System.IO.File.Delete(folder.Combine("cmd\\lannera.exe"));
+                var exception = Assert.Throws<ValidationException>(() => viewModel.Validate());
+                Assert.Equal(viewModel["CmdLocation"], exception.Data["CmdLocation"]);
             }
         }
 

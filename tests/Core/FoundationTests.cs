@@ -3,6 +3,7 @@ using System.ComponentModel;
 using Lannera.VSPlugin.Core.Contracts.Infrastructure;
 using Lannera.VSPlugin.Core.Resources;
 using Lannera.VSPlugin.Core.Source.Services.Tern;
+using Lannera.VSPlugin.Core.Source.Utils;
 using Lannera.VSPlugin.Core.Source.ViewModels.AppWizard;
 using Lannera.VSPlugin.Core.Source.ViewModels.WorkspaceWizard;
 using Lannera.VSPlugin.Wizards.Source;
@@ -72,6 +73,19 @@ namespace Lannera.Tests.Core
 
             Assert.Equal("classic", viewModel.Toolkit);
             Assert.Equal(new[] { "Toolkit", "Themes" }, changed.ToArray());
+        }
+
+        [Fact]
+        public void ADelayedLoopRunsNoMoreThanItsMaximum()
+        {
+            var runs = 0;
+            using (var finished = new System.Threading.ManualResetEventSlim())
+            {
+                MiscUtils.RunWithDelayInLoop(10, () => runs++, () => true, 1, finished.Set);
+
+                Assert.True(finished.Wait(5000));
+                Assert.Equal(1, runs);
+            }
         }
 
         [Fact]

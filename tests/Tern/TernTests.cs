@@ -134,6 +134,23 @@ namespace Lannera.Tests.Tern
         }
 
         [Fact]
+        public void AParserEndingBeforeItWritesItsStatusIsNotWatched()
+        {
+            using (var shop = new ShopSolution())
+            {
+                var parser = TernServiceWith(shop.Plugin, new List<string>(), new List<string>());
+                parser.StartParser(shop.Plugin.Folder.Path);
+                ((IProcess)typeof(TernService).GetField("_ternProcess", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(parser)).Kill();
+
+                // the status is awaited for five seconds
+                Thread(6000);
+
+                Assert.False(parser.IsStarted);
+                Assert.False(Directory.Exists(shop.Plugin.Folder.Combine(".lannera", "temp", ".ide")));
+            }
+        }
+
+        [Fact]
         public void TernAnswersCompletionsDefinitionDocumentationTypeAndNamespace()
         {
             using (var shop = new ShopSolution())
@@ -250,6 +267,10 @@ namespace Lannera.Tests.Tern
                 monitor.Enable();
                 File.AppendAllText(outside.Combine("Tax.js"), "\n");
                 Assert.True(Wait.For(() => tern.GetType(shop.CartPath, rate).Type == "number"));
+
+                // a file renamed and gone at once: its read ends instead of retrying for ever
+                var read = shop.Plugin.Get<IFileManager>().ReadAllTextFromFileAsync(outside.Combine("Gone.js"));
+                Assert.True(read.ContinueWith(task => task.IsFaulted).Wait(5000));
                 monitor.Close();
             }
         }

@@ -38,8 +38,9 @@ namespace Lannera.Tests.Vsix
             using (var plugin = new PluginHost())
             using (var window = new Form())
             {
-                // nothing stored yet: the defaults apply
+                // nothing stored yet, or a value that is not a flag: the defaults apply
                 Registry.CurrentUser.DeleteSubKeyTree("Software\\Lannera", false);
+                plugin.Store.SetValue("AutomaticIntellisenseInStringsEnabled", "yes");
                 var page = (GeneralOptionsPage)FormatterServices.GetUninitializedObject(typeof(GeneralOptionsPage));
                 var form = new GeneralOptionsForm { optionsPage = page };
                 window.Controls.Add(form);

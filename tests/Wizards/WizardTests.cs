@@ -110,11 +110,19 @@ namespace Lannera.Tests.Wizards
                 var info = CmdJobTests.AppInfo(plugin, plugin.Folder.Combine("Web", "Lannera"));
                 info.SdkLocation = plugin.Folder.Path;
                 var closed = false;
+                var monitor = plugin.Get<IFileMonitor>();
+                monitor.Initialize(plugin.ProjectFolder);
 
                 var generation = plugin.Get<ExtAppItemTemplate>().StartAsync(info, new ProjectItemAdapter(plugin.Project.Item(plugin.Folder.Write("Web\\Lannera.txt", ""))), () => closed = true);
 
                 await Assert.ThrowsAsync<InvalidOperationException>(() => generation);
                 Assert.True(closed);
+                // the monitor resumes, and the generating message, due a second after the start, does not outlast the failure
+                var watchers = (List<FileSystemWatcher>)typeof(FileMonitor).GetField("_fileWatchers", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(monitor);
+                Assert.All(watchers, watcher => Assert.True(watcher.EnableRaisingEvents));
+                monitor.Close();
+                System.Threading.Thread.Sleep(1500);
+                Assert.Equal(Texts.Ready, plugin.Host.StatusText);
             }
         }
 

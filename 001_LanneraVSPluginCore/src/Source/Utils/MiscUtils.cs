@@ -46,7 +46,7 @@ namespace Lannera.VSPlugin.Core.Source.Utils
 
                 maxRuns--;
 
-                if (!shouldContinue() || maxRuns < 0)
+                if (!shouldContinue() || maxRuns <= 0)
                 {
                     timer.Dispose();
 

@@ -65,7 +65,8 @@ namespace Lannera.VSPlugin.Core.Source.Validation
 
         private void CopyValidationResultToData()
         {
-            _validationResults.ForEach(vr => vr.MemberNames.ForEach(mn => Data.Add(mn, vr.ErrorMessage)));
+            // a member keeps the message of its first failed rule, as the view models show it
+            _validationResults.ForEach(vr => vr.MemberNames.ForEach(mn => { if (!Data.Contains(mn)) Data.Add(mn, vr.ErrorMessage); }));
         }
     }
 }

@@ -172,7 +172,8 @@ namespace Lannera.VSPlugin.Core.Source.Infrastructure.FileSystem
         {
             if (!File.Exists(path))
             {
-                throw new InvalidOperationException(Errors.FileNotExist);
+                source.TrySetException(new InvalidOperationException(Errors.FileNotExist));
+                return;
             }
 
             try

@@ -28,6 +28,7 @@ namespace Lannera.VSPlugin.Core.Source.Extensions.Templates
 
         private void ShowStatusReady()
         {
+            _generating = false;
             _statusBar.Text = Texts.Ready;
             _statusBar.HideAnimation();
         }

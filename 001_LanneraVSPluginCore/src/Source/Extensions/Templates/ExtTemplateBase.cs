@@ -22,6 +22,7 @@ namespace Lannera.VSPlugin.Core.Source.Extensions.Templates
         protected ExtInfoBase _config;
         protected IProject _project;
         protected IProjectItem _projectItem;
+        protected bool _generating;
 
         protected abstract string StatusBarMessage { get; }
 
@@ -49,8 +50,17 @@ namespace Lannera.VSPlugin.Core.Source.Extensions.Templates
         {
             CheckAndStoreArguments(config, project, null);
             BeforeGenerationStarted();
-            ExecuteLanneraCommand();
-            OnGenerationFinished();
+            try
+            {
+                ExecuteLanneraCommand();
+                OnGenerationFinished();
+            }
+            catch
+            {
+                ShowStatusReady();
+                _fileMonitor.Enable();
+                throw;
+            }
         }
 
         public virtual async Task StartAsync(ExtInfoBase config, IProjectItem projectItem, Action finishCallback)
@@ -62,6 +72,12 @@ namespace Lannera.VSPlugin.Core.Source.Extensions.Templates
                 BeforeGenerationStarted();
                 await ExecuteLanneraCommandAsync();
                 OnGenerationFinished();
+            }
+            catch
+            {
+                ShowStatusReady();
+                _fileMonitor.Enable();
+                throw;
             }
             finally
             {
@@ -113,16 +129,20 @@ namespace Lannera.VSPlugin.Core.Source.Extensions.Templates
 
         private void ShowStatusReady()
         {
+            _generating = false;
             _statusBar.Text = Texts.Ready;
             _statusBar.HideAnimation();
         }
 
         private void ShowStatusGenerationStarted()
         {
+            _generating = true;
             MiscUtils.RunWithDelay(
                 1000,
                 () =>
                 {
+                    // a generation that ended within the delay has already shown that it is ready
+                    if (!_generating) return;
                     _statusBar.Text = StatusBarMessage;
                     _statusBar.ShowAnimation(AnimationType.General);
                 });

@@ -16,12 +16,12 @@ namespace Lannera.VSPlugin.Core.Source.Infrastructure.Stores
             try
             {
                 var value = Convert.ChangeType(Registry.GetValue(
-                        @"HKEY_CURRENT_USER\Software\Lannera", key, defaultValue), typeof(T));
+                        @"HKEY_CURRENT_USER\Software\Lannera", key, defaultValue) ?? defaultValue, typeof(T));
                 return (T)value;
             }
             catch (Exception)
             {
-                return default(T);
+                return defaultValue;
             }
         }
 

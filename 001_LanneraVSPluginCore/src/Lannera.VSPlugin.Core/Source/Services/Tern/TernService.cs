@@ -171,7 +171,10 @@ namespace Lannera.VSPlugin.Core.Source.Services.Tern
         public void StopParser()
         {
             if (_ternProcess == null || !_ternProcess.IsRunning())
+            {
+                StopStatusMonitoring();
                 return;
+            }
 
             if (IsParsing)
                 _ternProcess.Kill();
@@ -190,7 +193,11 @@ namespace Lannera.VSPlugin.Core.Source.Services.Tern
 
         private async void StartStatusMonitoringAsync()
         {
+            var ternProcess = _ternProcess;
             await WaitUntilStatusFileExists();
+            // the parser was stopped meanwhile, or never wrote its status
+            if (ternProcess != _ternProcess || !_fileManager.DirectoryExists(_fileManager.GetParentDirectory(TernStatusFilePath)))
+                return;
             _fileWatcher = new FileSystemWatcher
             {
                 Path = _fileManager.GetParentDirectory(TernStatusFilePath),

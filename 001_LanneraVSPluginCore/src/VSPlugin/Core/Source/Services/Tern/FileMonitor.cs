@@ -153,9 +153,16 @@ namespace Lannera.VSPlugin.Core.Source.Services.Tern
         {
             if (IsInsideBuildDirectory(e.FullPath)) return;
 
-            var fileContent = await _fileManager.ReadAllTextFromFileAsync(e.FullPath);
-            var className = fileContent;
-            _parserClient.RenameFile(e.FullPath, e.OldFullPath, className);
+            try
+            {
+                var fileContent = await _fileManager.ReadAllTextFromFileAsync(e.FullPath);
+                var className = fileContent;
+                _parserClient.RenameFile(e.FullPath, e.OldFullPath, className);
+            }
+            catch (Exception)
+            {
+                // the file is gone or stayed locked, or the parser refused it: an event handler must not throw
+            }
         }
 
         /// <summary>
@@ -181,10 +188,16 @@ namespace Lannera.VSPlugin.Core.Source.Services.Tern
             // so, ignore builds
             if (IsInsideBuildDirectory(e.FullPath)) return;
 
-            var fileContent = await _fileManager.ReadAllTextFromFileAsync(e.FullPath);
-            var className = fileContent;
-            _parserClient.UpdateFile(e.FullPath, className);
-            
+            try
+            {
+                var fileContent = await _fileManager.ReadAllTextFromFileAsync(e.FullPath);
+                var className = fileContent;
+                _parserClient.UpdateFile(e.FullPath, className);
+            }
+            catch (Exception)
+            {
+                // the file is gone or stayed locked, or the parser refused it: an event handler must not throw
+            }
         }
 
         private bool IsInsideBuildDirectory([NotNull] string path)
