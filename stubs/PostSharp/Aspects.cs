@@ -95,6 +95,7 @@ namespace PostSharp.Aspects
         public Exception Exception { get; set; }
         public FlowBehavior FlowBehavior { get; set; }
         public object ReturnValue { get; set; }
+        public object MethodExecutionTag { get; set; }
     }
 
     public abstract class LocationInterceptionArgs : AdviceArgs

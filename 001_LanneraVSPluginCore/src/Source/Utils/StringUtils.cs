@@ -8,18 +8,18 @@ namespace Lannera.VSPlugin.Core.Source.Utils
     {
         public static string ToCamelcase(this string instance)
         {
-            if (instance == null)
+            if (string.IsNullOrEmpty(instance))
             {
-                return null;
+                return instance;
             }
             return instance.First().ToString().ToLower() + instance.Substring(1);
         }
 
         public static string ToPascalcase(this string instance)
         {
-            if (instance == null)
+            if (string.IsNullOrEmpty(instance))
             {
-                return null;
+                return instance;
             }
             return instance.First().ToString().ToUpper() + instance.Substring(1);
         }

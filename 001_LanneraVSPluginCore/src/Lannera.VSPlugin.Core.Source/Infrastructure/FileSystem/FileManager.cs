@@ -145,7 +145,7 @@ namespace Lannera.VSPlugin.Core.Source.Infrastructure.FileSystem
             //Now Create all of the directories
             foreach (string dirPath in Directory.GetDirectories(sourcePath, "*", SearchOption.AllDirectories))
             {
-                var destPath = dirPath.Replace(sourcePath, destinationPath);
+                var destPath = destinationPath + dirPath.Substring(sourcePath.Length);
                 if (!Directory.Exists(destPath))
                 {
                     Directory.CreateDirectory(destPath);
@@ -155,7 +155,7 @@ namespace Lannera.VSPlugin.Core.Source.Infrastructure.FileSystem
             //Copy all the files & Replaces any files with the same name
             foreach (string newPath in Directory.GetFiles(sourcePath, "*.*", SearchOption.AllDirectories))
             {
-                var destPath = newPath.Replace(sourcePath, destinationPath);
+                var destPath = destinationPath + newPath.Substring(sourcePath.Length);
                 File.Copy(newPath, destPath, true);
             }
         }

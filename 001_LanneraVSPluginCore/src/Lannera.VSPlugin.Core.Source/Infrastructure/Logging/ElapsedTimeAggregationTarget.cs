@@ -31,7 +31,7 @@ namespace Lannera.VSPlugin.Core.Source.Infrastructure.Logging
                                                   {
                                                       "ElapsedTimes",
                                                       string.Join(
-                                                          ", ", logEvents.Select(x => ((TimeSpan)((object[])x.Parameters)[1]).ToString(@"s\.fff")))
+                                                          ", ", logEvents.Select(x => ((TimeSpan)((object[])x.Parameters)[1]).TotalSeconds.ToString("0.000")))
                                                   },
                                                   {
                                                       "AvarageElapsedTime",
@@ -59,7 +59,7 @@ namespace Lannera.VSPlugin.Core.Source.Infrastructure.Logging
                                               }
                                       };
 
-            WrappedTarget.WriteAsyncLogEvent(new AsyncLogEventInfo(mergedEventInfo, asynclogEvents[0].Continuation));
+            WrappedTarget.WriteAsyncLogEvent(new AsyncLogEventInfo(mergedEventInfo, exception => asynclogEvents.ForEach(x => x.Continuation(exception))));
         }
     }
 }

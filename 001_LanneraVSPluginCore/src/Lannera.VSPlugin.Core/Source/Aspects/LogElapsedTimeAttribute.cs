@@ -10,29 +10,27 @@ namespace Lannera.VSPlugin.Core.Source.Aspects
     [Serializable]
     public class LogElapsedTimeAttribute : OnMethodBoundaryAspect
     {
-        public static readonly string MessageFormat = "Method {0} elapsed time: {1:s\\.fff}s";
-        [NonSerialized]
-        private Stopwatch _stopwatch;
+        public static readonly string MessageFormat = "Method {0} elapsed time: {1:h\\:mm\\:ss\\.fff}";
         [NonSerialized]
         private ILogger _logger;
 
         public override void RuntimeInitialize(MethodBase method)
         {
-            _stopwatch = new Stopwatch();
             var loggerProvider = ServiceLocator.Current.GetInstance<ILoggerProvider>();
             _logger = loggerProvider.GetLogger(String.Format("{0}.{1}", method.DeclaringType, method.Name));
         }
 
         public override void OnEntry(MethodExecutionArgs args)
         {
-            _stopwatch.Restart();
+            args.MethodExecutionTag = Stopwatch.StartNew();
             args.FlowBehavior = FlowBehavior.Default;
         }
 
         public override void OnExit(MethodExecutionArgs args)
         {
-            _stopwatch.Stop();
-            _logger.InfoFormat(MessageFormat, args.Method.Name, _stopwatch.Elapsed);
+            var stopwatch = (Stopwatch)args.MethodExecutionTag;
+            stopwatch.Stop();
+            _logger.InfoFormat(MessageFormat, args.Method.Name, stopwatch.Elapsed);
             args.FlowBehavior = FlowBehavior.Default;
         }
     }

@@ -57,7 +57,6 @@ namespace Lannera.VSPlugin.Core.Source.Aspects
 
             viewModel.OnPropertyChanged(PropertyName ?? args.LocationName);
             _dependentProperties.ForEach(p => viewModel.OnPropertyChanged(p));
-            args.ProceedSetValue();
         }
     }
 }

@@ -44,7 +44,7 @@ namespace Lannera.VSPlugin.Core.Source.Extensions.Templates
 
                 var names = _fullName.Split(new[] { '.' }, StringSplitOptions.RemoveEmptyEntries);
 
-                Name = names.Last();
+                Name = names.LastOrDefault();
                 Path = string.Join("\\", names.Select(x => x.ToCamelcase()));
             }
         }
