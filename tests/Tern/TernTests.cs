@@ -270,7 +270,8 @@ namespace Lannera.Tests.Tern
 
                 // a file renamed and gone at once: its read ends instead of retrying for ever
                 var read = shop.Plugin.Get<IFileManager>().ReadAllTextFromFileAsync(outside.Combine("Gone.js"));
-                Assert.True(read.ContinueWith(task => task.IsFaulted).Wait(5000));
+                var ended = read.ContinueWith(task => task.IsFaulted);
+                Assert.True(ended.Wait(5000) && ended.Result);
                 monitor.Close();
             }
         }
