@@ -2,7 +2,7 @@ using Lannera.VSPlugin.Core.Contracts.DTO;
 using Lannera.VSPlugin.Core.Contracts.Infrastructure;
 using Lannera.VSPlugin.Core.Contracts.Services;
 using Lannera.VSPlugin.Core.Source.Aspects;
-using Lannera.VSPlugin.Core.Source.ViewModels.BaseWizzard;
+using Lannera.VSPlugin.Core.Source.ViewModels.BaseWizard;
 using Lannera.VSPlugin.Core.Source.ViewModels.CmdLocation;
 using Lannera.VSPlugin.Core.Source.Utils;
 using Lannera.VSPlugin.Core.Source.Validation;

@@ -1,7 +1,7 @@
 using Lannera.VSPlugin.Core.Contracts.DTO;
 using Lannera.VSPlugin.Core.Contracts.Infrastructure;
 using Lannera.VSPlugin.Core.Source.Aspects;
-using Lannera.VSPlugin.Core.Source.ViewModels.BaseWizzard;
+using Lannera.VSPlugin.Core.Source.ViewModels.BaseWizard;
 using Lannera.VSPlugin.Core.Source.Validation;
 using System.ComponentModel.DataAnnotations;
 

@@ -12,7 +12,7 @@ using Lannera.VSPlugin.Core.Source.Domain;
 using Lannera.VSPlugin.Core.Source.Infrastructure.Mapping;
 using Lannera.VSPlugin.Core.Source.Utils;
 using Lannera.VSPlugin.Core.Source.Aspects;
-using Lannera.VSPlugin.Core.Source.ViewModels.BaseWizzard;
+using Lannera.VSPlugin.Core.Source.ViewModels.BaseWizard;
 
 namespace Lannera.VSPlugin.Core.Source.ViewModels.ModelGenerator
 {

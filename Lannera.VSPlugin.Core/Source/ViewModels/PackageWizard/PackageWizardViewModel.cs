@@ -8,7 +8,7 @@ using Lannera.VSPlugin.Core.Source.Utils;
 using Lannera.VSPlugin.Core.Source.Validation;
 using System.ComponentModel.DataAnnotations;
 using System.Linq;
-using Lannera.VSPlugin.Core.Source.ViewModels.BaseWizzard;
+using Lannera.VSPlugin.Core.Source.ViewModels.BaseWizard;
 
 namespace Lannera.VSPlugin.Core.Source.ViewModels.PackageWizard
 {

@@ -6,7 +6,7 @@ using PostSharp.Reflection;
 using Lannera.VSPlugin.Core.Contracts.DTO;
 using Lannera.VSPlugin.Core.Contracts.Infrastructure;
 using Lannera.VSPlugin.Core.Source.Validation;
-using Lannera.VSPlugin.Core.Source.ViewModels.BaseWizzard;
+using Lannera.VSPlugin.Core.Source.ViewModels.BaseWizard;
 
 namespace Lannera.VSPlugin.Core.Source.ViewModels.WorkspaceWizard
 {

@@ -1,4 +1,4 @@
-namespace Lannera.VSPlugin.Core.Source.ViewModels.BaseWizzard
+namespace Lannera.VSPlugin.Core.Source.ViewModels.BaseWizard
 {
     public class WizardBaseViewModel : ViewModelBase
     {
