@@ -36,20 +36,20 @@ namespace Lannera.VSPlugin.Core.Source.Domain
                 leftParts.Add(0);
             }
 
-            var rigthParts = other.Version.Split(new[] { "." }, StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToList();
-            while (rigthParts.Count < 4)
+            var rightParts = other.Version.Split(new[] { "." }, StringSplitOptions.RemoveEmptyEntries).Select(int.Parse).ToList();
+            while (rightParts.Count < 4)
             {
-                rigthParts.Add(0);
+                rightParts.Add(0);
             }
 
             for(var i = 0; i < 4; i++)
             {
-                if (leftParts[i] > rigthParts[i])
+                if (leftParts[i] > rightParts[i])
                 {
                     return true;
                 }
 
-                if (leftParts[i] < rigthParts[i])
+                if (leftParts[i] < rightParts[i])
                 {
                     return false;
                 }

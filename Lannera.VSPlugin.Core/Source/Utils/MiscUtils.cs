@@ -8,14 +8,14 @@ namespace Lannera.VSPlugin.Core.Source.Utils
 {
     public static class MiscUtils
     {
-        public static void RunWithDelay(int miliseconds, Action callback)
+        public static void RunWithDelay(int milliseconds, Action callback)
         {
             if (callback == null)
             {
                 throw new ArgumentNullException(nameof(callback));
             }
 
-            var timer = new Timer(miliseconds) { AutoReset = false };
+            var timer = new Timer(milliseconds) { AutoReset = false };
 
             timer.Elapsed += (sender, e) =>
             {
@@ -26,7 +26,7 @@ namespace Lannera.VSPlugin.Core.Source.Utils
             timer.Enabled = true;
         }
 
-        public static void RunWithDelayInLoop(int miliseconds, Action callback, Func<bool> shouldContinue, int maxRuns = int.MaxValue, Action finished = null)
+        public static void RunWithDelayInLoop(int milliseconds, Action callback, Func<bool> shouldContinue, int maxRuns = int.MaxValue, Action finished = null)
         {
             if (callback == null)
             {
@@ -38,7 +38,7 @@ namespace Lannera.VSPlugin.Core.Source.Utils
                 throw new ArgumentNullException(nameof(shouldContinue));
             }
 
-            var timer = new Timer(miliseconds) { AutoReset = true };
+            var timer = new Timer(milliseconds) { AutoReset = true };
            
             timer.Elapsed += (sender, e) =>
             {

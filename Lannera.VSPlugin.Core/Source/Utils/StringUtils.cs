@@ -64,7 +64,7 @@ namespace Lannera.VSPlugin.Core.Source.Utils
             return instance.IndexOf(value, comparisonType) >= 0;
         }
 
-        public static string RemoveWitespaces(this string instance)
+        public static string RemoveWhitespaces(this string instance)
         {
             return Regex.Replace(instance, @"\s+", string.Empty);
         }

@@ -9,19 +9,19 @@ namespace Lannera.VSPlugin.Core.Source.Validation {
             if (value == null) {
                 return true;
             }
-            var stingValue = value.ToString();
+            var stringValue = value.ToString();
 
-            if (string.IsNullOrEmpty(stingValue)) {
+            if (string.IsNullOrEmpty(stringValue)) {
                 return true;
             }
 
-            var filename = Path.GetFileNameWithoutExtension(stingValue);
+            var filename = Path.GetFileNameWithoutExtension(stringValue);
 
-            if (stingValue.Contains(@"\app\view\", StringComparison.InvariantCultureIgnoreCase) ||
-                stingValue.Contains(@"\modern\src\view\", StringComparison.InvariantCultureIgnoreCase) ||
-                stingValue.Contains(@"\classic\src\view\", StringComparison.InvariantCultureIgnoreCase)) {
+            if (stringValue.Contains(@"\app\view\", StringComparison.InvariantCultureIgnoreCase) ||
+                stringValue.Contains(@"\modern\src\view\", StringComparison.InvariantCultureIgnoreCase) ||
+                stringValue.Contains(@"\classic\src\view\", StringComparison.InvariantCultureIgnoreCase)) {
 
-                if (stingValue.EndsWith(".js") && !filename.EndsWith("Controller") && !filename.EndsWith("Model") && !filename.EndsWith("Store")) {
+                if (stringValue.EndsWith(".js") && !filename.EndsWith("Controller") && !filename.EndsWith("Model") && !filename.EndsWith("Store")) {
                     return true;
                 }
             }
