@@ -156,8 +156,7 @@ namespace Lannera.VSPlugin.Core.Source.Services.Tern
             try
             {
                 var fileContent = await _fileManager.ReadAllTextFromFileAsync(e.FullPath);
-                var className = fileContent;
-                _parserClient.RenameFile(e.FullPath, e.OldFullPath, className);
+                _parserClient.RenameFile(e.FullPath, e.OldFullPath, fileContent);
             }
             catch (Exception)
             {
@@ -191,8 +190,7 @@ namespace Lannera.VSPlugin.Core.Source.Services.Tern
             try
             {
                 var fileContent = await _fileManager.ReadAllTextFromFileAsync(e.FullPath);
-                var className = fileContent;
-                _parserClient.UpdateFile(e.FullPath, className);
+                _parserClient.UpdateFile(e.FullPath, fileContent);
             }
             catch (Exception)
             {
