@@ -45,11 +45,11 @@ namespace Lannera.VSPlugin.Core.Source.ViewModels.WorkspaceWizard
             set
             {
                 var args = new LocationInterceptionArgsImpl<bool>(this, Arguments.Empty);
-                ((AdviceArgs)args).DeclarationIdentifier = new DeclarationIdentifier(-5429943125853077500L);
+                args.DeclarationIdentifier = new DeclarationIdentifier(-5429943125853077500L);
                 args.TypedBinding = AddSdkToWorkspaceInterceptedBinding.singleton;
                 args.TypedValue = value;
-                ((LocationInterceptionArgs)args).LocationName = "AddSdkToWorkspace";
-                global::PostSharp.ImplementationDetails_b4a4f77f.PostSharpInitializer.a26.OnSetValue((LocationInterceptionArgs)args);
+                args.LocationName = "AddSdkToWorkspace";
+                global::PostSharp.ImplementationDetails_b4a4f77f.PostSharpInitializer.NotifyAddSdkToWorkspaceChanged.OnSetValue(args);
             }
         }
 
@@ -111,7 +111,7 @@ namespace Lannera.VSPlugin.Core.Source.ViewModels.WorkspaceWizard
             {
                 get
                 {
-                    return global::PostSharp.ImplementationDetails_b4a4f77f.PostSharpInitializer._1;
+                    return global::PostSharp.ImplementationDetails_b4a4f77f.PostSharpInitializer.AddSdkToWorkspaceLocation;
                 }
             }
 
@@ -127,7 +127,7 @@ namespace Lannera.VSPlugin.Core.Source.ViewModels.WorkspaceWizard
                 if (args == null)
                 {
                     args = new LocationInterceptionArgsImpl<bool>(instance, Arguments.Empty);
-                    ((AdviceArgs)args).DeclarationIdentifier = new DeclarationIdentifier(-5429943125853077500L);
+                    args.DeclarationIdentifier = new DeclarationIdentifier(-5429943125853077500L);
                 }
                 else
                 {
@@ -136,10 +136,10 @@ namespace Lannera.VSPlugin.Core.Source.ViewModels.WorkspaceWizard
 
                 args.TypedBinding = AddSdkToWorkspaceBinding.singleton;
                 args.TypedValue = value;
-                ((LocationInterceptionArgs)args).LocationName = "AddSdkToWorkspace";
+                args.LocationName = "AddSdkToWorkspace";
                 try
                 {
-                    global::PostSharp.ImplementationDetails_b4a4f77f.PostSharpInitializer.a25.OnSetValue((LocationInterceptionArgs)args);
+                    global::PostSharp.ImplementationDetails_b4a4f77f.PostSharpInitializer.NotifySdkLocationChanged.OnSetValue(args);
                 }
                 finally
                 {
@@ -169,7 +169,7 @@ namespace Lannera.VSPlugin.Core.Source.ViewModels.WorkspaceWizard
             {
                 get
                 {
-                    return global::PostSharp.ImplementationDetails_b4a4f77f.PostSharpInitializer._1;
+                    return global::PostSharp.ImplementationDetails_b4a4f77f.PostSharpInitializer.AddSdkToWorkspaceLocation;
                 }
             }
 

@@ -28,7 +28,7 @@ namespace PostSharp.ImplementationDetails_b4a4f77f
         static TernClientAspectInit()
         {
             GetCompletionsMethod = typeof(TernClient).GetMethod("GetCompletions", new Type[] { typeof(string), typeof(int) });
-            CompletionsAspect = (LogElapsedTimeAttribute)AspectRegistry.aspects1[0];
+            CompletionsAspect = (LogElapsedTimeAttribute)AspectRegistry.Aspects[0];
             CompletionsAspect.RuntimeInitialize(GetCompletionsMethod);
         }
     }
@@ -46,7 +46,7 @@ namespace PostSharp.ImplementationDetails_b4a4f77f
         static LanneraCommandAspectInit()
         {
             StartCmdProcessMethod = typeof(LanneraCommand).GetMethod("StartCmdProcess", BindingFlags.NonPublic | BindingFlags.Instance, null, new Type[] { typeof(string), typeof(string), typeof(string), typeof(TaskCompletionSource<int>) }, null);
-            TraceAspect = (TraceEnterAndExitAttribute)AspectRegistry.aspects1[1];
+            TraceAspect = (TraceEnterAndExitAttribute)AspectRegistry.Aspects[1];
             TraceAspect.RuntimeInitialize(StartCmdProcessMethod);
         }
     }
@@ -62,7 +62,7 @@ namespace PostSharp.ImplementationDetails_b4a4f77f
         {
             FileManagerLocation = ReflectionHelper.GetLocation(typeof(CmdVersion), typeof(CmdVersion).GetMethod("get__fileManager", BindingFlags.NonPublic | BindingFlags.Instance, null, new Type[0] { }, null), typeof(CmdVersion).GetMethod("set__fileManager", BindingFlags.NonPublic | BindingFlags.Instance, null, new Type[] { typeof(IFileManager) }, null));
             FileManagerLocationCopy = ReflectionHelper.GetLocation(typeof(CmdVersion), typeof(CmdVersion).GetMethod("get__fileManager", BindingFlags.NonPublic | BindingFlags.Instance, null, new Type[0] { }, null), typeof(CmdVersion).GetMethod("set__fileManager", BindingFlags.NonPublic | BindingFlags.Instance, null, new Type[] { typeof(IFileManager) }, null));
-            FileManagerInject = (InjectAttribute)AspectRegistry.aspects1[2];
+            FileManagerInject = (InjectAttribute)AspectRegistry.Aspects[2];
         }
     }
 
@@ -77,7 +77,7 @@ namespace PostSharp.ImplementationDetails_b4a4f77f
         {
             ExtServiceLocation = ReflectionHelper.GetLocation(typeof(ViewPackage), typeof(ViewPackage).GetMethod("get__extService", BindingFlags.NonPublic | BindingFlags.Instance, null, new Type[0] { }, null), typeof(ViewPackage).GetMethod("set__extService", BindingFlags.NonPublic | BindingFlags.Instance, null, new Type[] { typeof(IExtService) }, null));
             ExtServiceLocationCopy = ReflectionHelper.GetLocation(typeof(ViewPackage), typeof(ViewPackage).GetMethod("get__extService", BindingFlags.NonPublic | BindingFlags.Instance, null, new Type[0] { }, null), typeof(ViewPackage).GetMethod("set__extService", BindingFlags.NonPublic | BindingFlags.Instance, null, new Type[] { typeof(IExtService) }, null));
-            ExtServiceInject = (InjectAttribute)AspectRegistry.aspects1[3];
+            ExtServiceInject = (InjectAttribute)AspectRegistry.Aspects[3];
         }
     }
 
@@ -97,8 +97,8 @@ namespace PostSharp.ImplementationDetails_b4a4f77f
             ExtServiceLocationCopy = ReflectionHelper.GetLocation(typeof(WorkspaceLocationValidator), typeof(WorkspaceLocationValidator).GetMethod("get__extService", BindingFlags.NonPublic | BindingFlags.Instance, null, new Type[0] { }, null), typeof(WorkspaceLocationValidator).GetMethod("set__extService", BindingFlags.NonPublic | BindingFlags.Instance, null, new Type[] { typeof(IExtService) }, null));
             FileManagerLocation = ReflectionHelper.GetLocation(typeof(WorkspaceLocationValidator), typeof(WorkspaceLocationValidator).GetMethod("get__fileManager", BindingFlags.NonPublic | BindingFlags.Instance, null, new Type[0] { }, null), typeof(WorkspaceLocationValidator).GetMethod("set__fileManager", BindingFlags.NonPublic | BindingFlags.Instance, null, new Type[] { typeof(IFileManager) }, null));
             FileManagerLocationCopy = ReflectionHelper.GetLocation(typeof(WorkspaceLocationValidator), typeof(WorkspaceLocationValidator).GetMethod("get__fileManager", BindingFlags.NonPublic | BindingFlags.Instance, null, new Type[0] { }, null), typeof(WorkspaceLocationValidator).GetMethod("set__fileManager", BindingFlags.NonPublic | BindingFlags.Instance, null, new Type[] { typeof(IFileManager) }, null));
-            ExtServiceInject = (InjectAttribute)AspectRegistry.aspects1[4];
-            FileManagerInject = (InjectAttribute)AspectRegistry.aspects1[5];
+            ExtServiceInject = (InjectAttribute)AspectRegistry.Aspects[4];
+            FileManagerInject = (InjectAttribute)AspectRegistry.Aspects[5];
         }
     }
 
@@ -118,8 +118,8 @@ namespace PostSharp.ImplementationDetails_b4a4f77f
             ExtServiceLocationCopy = ReflectionHelper.GetLocation(typeof(AppLocationValidator), typeof(AppLocationValidator).GetMethod("get__extService", BindingFlags.NonPublic | BindingFlags.Instance, null, new Type[0] { }, null), typeof(AppLocationValidator).GetMethod("set__extService", BindingFlags.NonPublic | BindingFlags.Instance, null, new Type[] { typeof(IExtService) }, null));
             FileManagerLocation = ReflectionHelper.GetLocation(typeof(AppLocationValidator), typeof(AppLocationValidator).GetMethod("get__fileManager", BindingFlags.NonPublic | BindingFlags.Instance, null, new Type[0] { }, null), typeof(AppLocationValidator).GetMethod("set__fileManager", BindingFlags.NonPublic | BindingFlags.Instance, null, new Type[] { typeof(IFileManager) }, null));
             FileManagerLocationCopy = ReflectionHelper.GetLocation(typeof(AppLocationValidator), typeof(AppLocationValidator).GetMethod("get__fileManager", BindingFlags.NonPublic | BindingFlags.Instance, null, new Type[0] { }, null), typeof(AppLocationValidator).GetMethod("set__fileManager", BindingFlags.NonPublic | BindingFlags.Instance, null, new Type[] { typeof(IFileManager) }, null));
-            ExtServiceInject = (InjectAttribute)AspectRegistry.aspects1[6];
-            FileManagerInject = (InjectAttribute)AspectRegistry.aspects1[7];
+            ExtServiceInject = (InjectAttribute)AspectRegistry.Aspects[6];
+            FileManagerInject = (InjectAttribute)AspectRegistry.Aspects[7];
         }
     }
 
@@ -134,7 +134,7 @@ namespace PostSharp.ImplementationDetails_b4a4f77f
         {
             FileManagerLocation = ReflectionHelper.GetLocation(typeof(PackagePathValidator), typeof(PackagePathValidator).GetMethod("get__fileManager", BindingFlags.NonPublic | BindingFlags.Instance, null, new Type[0] { }, null), typeof(PackagePathValidator).GetMethod("set__fileManager", BindingFlags.NonPublic | BindingFlags.Instance, null, new Type[] { typeof(IFileManager) }, null));
             FileManagerLocationCopy = ReflectionHelper.GetLocation(typeof(PackagePathValidator), typeof(PackagePathValidator).GetMethod("get__fileManager", BindingFlags.NonPublic | BindingFlags.Instance, null, new Type[0] { }, null), typeof(PackagePathValidator).GetMethod("set__fileManager", BindingFlags.NonPublic | BindingFlags.Instance, null, new Type[] { typeof(IFileManager) }, null));
-            FileManagerInject = (InjectAttribute)AspectRegistry.aspects1[8];
+            FileManagerInject = (InjectAttribute)AspectRegistry.Aspects[8];
         }
     }
 
@@ -154,8 +154,8 @@ namespace PostSharp.ImplementationDetails_b4a4f77f
             FileManagerLocationCopy = ReflectionHelper.GetLocation(typeof(PackageLocationValidator), typeof(PackageLocationValidator).GetMethod("get__fileManager", BindingFlags.NonPublic | BindingFlags.Instance, null, new Type[0] { }, null), typeof(PackageLocationValidator).GetMethod("set__fileManager", BindingFlags.NonPublic | BindingFlags.Instance, null, new Type[] { typeof(IFileManager) }, null));
             ExtServiceLocation = ReflectionHelper.GetLocation(typeof(PackageLocationValidator), typeof(PackageLocationValidator).GetMethod("get__extService", BindingFlags.NonPublic | BindingFlags.Instance, null, new Type[0] { }, null), typeof(PackageLocationValidator).GetMethod("set__extService", BindingFlags.NonPublic | BindingFlags.Instance, null, new Type[] { typeof(IExtService) }, null));
             ExtServiceLocationCopy = ReflectionHelper.GetLocation(typeof(PackageLocationValidator), typeof(PackageLocationValidator).GetMethod("get__extService", BindingFlags.NonPublic | BindingFlags.Instance, null, new Type[0] { }, null), typeof(PackageLocationValidator).GetMethod("set__extService", BindingFlags.NonPublic | BindingFlags.Instance, null, new Type[] { typeof(IExtService) }, null));
-            FileManagerInject = (InjectAttribute)AspectRegistry.aspects1[9];
-            ExtServiceInject = (InjectAttribute)AspectRegistry.aspects1[10];
+            FileManagerInject = (InjectAttribute)AspectRegistry.Aspects[9];
+            ExtServiceInject = (InjectAttribute)AspectRegistry.Aspects[10];
         }
     }
 
@@ -170,7 +170,7 @@ namespace PostSharp.ImplementationDetails_b4a4f77f
         {
             FileManagerLocation = ReflectionHelper.GetLocation(typeof(SdkVersion), typeof(SdkVersion).GetMethod("get__fileManager", BindingFlags.NonPublic | BindingFlags.Instance, null, new Type[0] { }, null), typeof(SdkVersion).GetMethod("set__fileManager", BindingFlags.NonPublic | BindingFlags.Instance, null, new Type[] { typeof(IFileManager) }, null));
             FileManagerLocationCopy = ReflectionHelper.GetLocation(typeof(SdkVersion), typeof(SdkVersion).GetMethod("get__fileManager", BindingFlags.NonPublic | BindingFlags.Instance, null, new Type[0] { }, null), typeof(SdkVersion).GetMethod("set__fileManager", BindingFlags.NonPublic | BindingFlags.Instance, null, new Type[] { typeof(IFileManager) }, null));
-            FileManagerInject = (InjectAttribute)AspectRegistry.aspects1[11];
+            FileManagerInject = (InjectAttribute)AspectRegistry.Aspects[11];
         }
     }
 
@@ -185,7 +185,7 @@ namespace PostSharp.ImplementationDetails_b4a4f77f
         {
             FileManagerLocation = ReflectionHelper.GetLocation(typeof(CmdLocationValidator), typeof(CmdLocationValidator).GetMethod("get__fileManager", BindingFlags.NonPublic | BindingFlags.Instance, null, new Type[0] { }, null), typeof(CmdLocationValidator).GetMethod("set__fileManager", BindingFlags.NonPublic | BindingFlags.Instance, null, new Type[] { typeof(IFileManager) }, null));
             FileManagerLocationCopy = ReflectionHelper.GetLocation(typeof(CmdLocationValidator), typeof(CmdLocationValidator).GetMethod("get__fileManager", BindingFlags.NonPublic | BindingFlags.Instance, null, new Type[0] { }, null), typeof(CmdLocationValidator).GetMethod("set__fileManager", BindingFlags.NonPublic | BindingFlags.Instance, null, new Type[] { typeof(IFileManager) }, null));
-            FileManagerInject = (InjectAttribute)AspectRegistry.aspects1[12];
+            FileManagerInject = (InjectAttribute)AspectRegistry.Aspects[12];
         }
     }
 }

@@ -13,7 +13,7 @@ namespace PostSharp.ImplementationDetails_b4a4f77f
     [System.Diagnostics.DebuggerNonUserCode]
     internal static class AspectRegistry
     {
-        internal static readonly Aspect[] aspects1 =
+        internal static readonly Aspect[] Aspects =
         {
             new LogElapsedTimeAttribute(),
             new TraceEnterAndExitAttribute(),
@@ -33,22 +33,22 @@ namespace PostSharp.ImplementationDetails_b4a4f77f
 
     /// <summary>
     /// Initializes the aspects of the woven WorkspaceWizardViewModel.AddSdkToWorkspace setter:
-    /// a26 raises PropertyChanged for the property itself, a25 for SdkLocation, whose validation depends on it.
+    /// one raises PropertyChanged for the property itself, the other for SdkLocation, whose validation depends on it.
     /// </summary>
     [System.Diagnostics.DebuggerNonUserCode]
     internal static class PostSharpInitializer
     {
-        internal static readonly LocationInfo _1;
-        internal static readonly NotifyPropertyChangedAttribute a25;
-        internal static readonly NotifyPropertyChangedAttribute a26;
+        internal static readonly LocationInfo AddSdkToWorkspaceLocation;
+        internal static readonly NotifyPropertyChangedAttribute NotifySdkLocationChanged;
+        internal static readonly NotifyPropertyChangedAttribute NotifyAddSdkToWorkspaceChanged;
 
         static PostSharpInitializer()
         {
-            _1 = new LocationInfo(typeof(WorkspaceWizardViewModel).GetProperty("AddSdkToWorkspace"));
-            a25 = new NotifyPropertyChangedAttribute { PropertyName = "SdkLocation" };
-            a25.RuntimeInitialize(_1);
-            a26 = new NotifyPropertyChangedAttribute();
-            a26.RuntimeInitialize(_1);
+            AddSdkToWorkspaceLocation = new LocationInfo(typeof(WorkspaceWizardViewModel).GetProperty("AddSdkToWorkspace"));
+            NotifySdkLocationChanged = new NotifyPropertyChangedAttribute { PropertyName = "SdkLocation" };
+            NotifySdkLocationChanged.RuntimeInitialize(AddSdkToWorkspaceLocation);
+            NotifyAddSdkToWorkspaceChanged = new NotifyPropertyChangedAttribute();
+            NotifyAddSdkToWorkspaceChanged.RuntimeInitialize(AddSdkToWorkspaceLocation);
         }
 
         public static void Initialize()
