@@ -25,25 +25,25 @@ namespace Lannera.VSPlugin.Core.Source.Infrastructure.Logging
 
             var mergedEventInfo = new LogEventInfo
                                       {
-                                          Message = ((object[])logEvents[0].Parameters)[0].ToString().ToHumanReadable(),
+                                          Message = logEvents[0].Parameters[0].ToString().ToHumanReadable(),
                                           Properties =
                                               {
                                                   {
                                                       "ElapsedTimes",
                                                       string.Join(
-                                                          ", ", logEvents.Select(x => ((TimeSpan)((object[])x.Parameters)[1]).TotalSeconds.ToString("0.000")))
+                                                          ", ", logEvents.Select(x => ((TimeSpan)x.Parameters[1]).TotalSeconds.ToString("0.000")))
                                                   },
                                                   {
                                                       "AvarageElapsedTime",
-                                                      (logEvents.Sum(x => ((TimeSpan)((object[])x.Parameters)[1]).TotalSeconds) / logEvents.Length).ToString("0.000")
+                                                      (logEvents.Sum(x => ((TimeSpan)x.Parameters[1]).TotalSeconds) / logEvents.Length).ToString("0.000")
                                                   },
                                                   {
                                                       "MaxElapsedTime",
-                                                      logEvents.Max(x => ((TimeSpan)((object[])x.Parameters)[1]).TotalSeconds).ToString("0.000")
+                                                      logEvents.Max(x => ((TimeSpan)x.Parameters[1]).TotalSeconds).ToString("0.000")
                                                   },
                                                   {
                                                       "MinElapsedTime",
-                                                      logEvents.Min(x => ((TimeSpan)((object[])x.Parameters)[1]).TotalSeconds).ToString("0.000")
+                                                      logEvents.Min(x => ((TimeSpan)x.Parameters[1]).TotalSeconds).ToString("0.000")
                                                   },
                                                   {
                                                       "Count", logEvents.Length
