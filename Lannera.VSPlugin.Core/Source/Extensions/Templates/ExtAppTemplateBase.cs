@@ -61,7 +61,7 @@ namespace Lannera.VSPlugin.Core.Source.Extensions.Templates
 
             if (!AppConfig.Theme.IsNullOrEmpty())
             {
-                string themeKey = string.Format("{0}{1}", "Theme", AppConfig.Toolkit);
+                var themeKey = "Theme" + AppConfig.Toolkit;
                 _keyValueStore.SetValue(themeKey, AppConfig.Theme);
             }
         }
