@@ -30,13 +30,11 @@ namespace Lannera.VSPlugin.Wizards.Source
                                 WizardRunKind runKind,
                                 object[] customParams)
         {
-            var workspaceInfo = new ExtWorkspaceInfo
+            _extWorkspaceInfo = new ExtWorkspaceInfo
                                 {
                                     SolutionLocation = replacementsDictionary["$solutiondirectory$"],
                                     ProjectName = replacementsDictionary["$safeitemname$"]
                                 };
-
-            _extWorkspaceInfo = workspaceInfo;
         }
 
         [Inject]
@@ -61,16 +59,16 @@ namespace Lannera.VSPlugin.Wizards.Source
             }
 
 
-            var appWizardFormViewModel = new WorkspaceWizardForm();
+            var workspaceWizardForm = new WorkspaceWizardForm();
 
-            if (appWizardFormViewModel.ShowModal() != true)
+            if (workspaceWizardForm.ShowModal() != true)
             {
                 projectItem.Delete();
 
                 throw new WizardBackoutException();
             }
 
-            _extWorkspaceInfo = appWizardFormViewModel.ViewModel.GetFormData( _extWorkspaceInfo );
+            _extWorkspaceInfo = workspaceWizardForm.ViewModel.GetFormData( _extWorkspaceInfo );
 
             _extWorkspaceInfo.Validate();
 

@@ -31,26 +31,24 @@ namespace Lannera.VSPlugin.Wizards.Source
             string destinationDirectory = replacementsDictionary["$destinationdirectory$"];
             string solutionDirectory = replacementsDictionary["$solutiondirectory$"];
 
-            var appWizardFormViewModel = new WorkspaceWizardForm();
+            var workspaceWizardForm = new WorkspaceWizardForm();
 
-            if (appWizardFormViewModel.ShowModal() != true)
+            if (workspaceWizardForm.ShowModal() != true)
             {
                 WizardUtils.CleanCancelledProject(destinationDirectory, solutionDirectory);
 
                 throw new WizardBackoutException();
             }
-            var workspaceInfo = new ExtWorkspaceInfo
+            _extWorkspaceInfo = new ExtWorkspaceInfo
                                 {
-                                    AddSdkToWorkspace = appWizardFormViewModel.ViewModel.AddSdkToWorkspace,
-                                    SdkLocation = appWizardFormViewModel.ViewModel.SdkLocation,
-                                    CmdLocation = appWizardFormViewModel.ViewModel.CmdLocation,
+                                    AddSdkToWorkspace = workspaceWizardForm.ViewModel.AddSdkToWorkspace,
+                                    SdkLocation = workspaceWizardForm.ViewModel.SdkLocation,
+                                    CmdLocation = workspaceWizardForm.ViewModel.CmdLocation,
                                     ProjectName = replacementsDictionary["$projectname$"],
                                     TargetLocation = Path.Combine(destinationDirectory, "Lannera"),
                                     ProjectLocation = destinationDirectory,
                                     SolutionLocation = solutionDirectory
                                 };
-
-            _extWorkspaceInfo = workspaceInfo;
 
             _extWorkspaceInfo.Validate();
         }
