@@ -48,7 +48,7 @@ namespace Lannera.VSPlugin.Wizards.Source
 				args.DeclarationIdentifier = new DeclarationIdentifier(KeyValueStoreDeclarationId);
 				args.Location = ExtAppWebSiteWizardAspects.KeyValueStoreSetterLocation;
 				args.TypedBinding = KeyValueStoreBinding.singleton;
-				ExtAppWebSiteWizardAspects.TemplateInjection.OnGetValue(args);
+				ExtAppWebSiteWizardAspects.KeyValueStoreInjection.OnGetValue(args);
 				return args.TypedValue;
 			}
 			[DebuggerNonUserCode]
@@ -67,7 +67,7 @@ namespace Lannera.VSPlugin.Wizards.Source
 				args.DeclarationIdentifier = new DeclarationIdentifier(TemplateDeclarationId);
 				args.Location = ExtAppWebSiteWizardAspects.TemplateSetterLocation;
 				args.TypedBinding = TemplateBinding.singleton;
-				ExtAppWebSiteWizardAspects.KeyValueStoreInjection.OnGetValue(args);
+				ExtAppWebSiteWizardAspects.TemplateInjection.OnGetValue(args);
 				return args.TypedValue;
 			}
 			[DebuggerNonUserCode]
