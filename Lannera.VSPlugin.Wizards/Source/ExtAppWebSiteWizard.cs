@@ -82,22 +82,20 @@ namespace Lannera.VSPlugin.Wizards.Source
 			try
 			{
 				ExtAppWebSiteWizardAspects.RunStartedCheckLicense.OnEntry(null);
-				string text = replacementsDictionary["$destinationdirectory$"];
+				string destinationDirectory = replacementsDictionary["$destinationdirectory$"];
 				string solutionDir = replacementsDictionary["$solutiondirectory$"];
-				AppWizardForm form = new AppWizardForm(text);
+				AppWizardForm form = new AppWizardForm(destinationDirectory);
 				bool? result = form.ShowModal();
-				if (!result.GetValueOrDefault() || !result.HasValue)
+				if (result != true)
 				{
-					WizardUtils.CleanCancelledProject(text, solutionDir);
+					WizardUtils.CleanCancelledProject(destinationDirectory, solutionDir);
 					throw new WizardBackoutException();
 				}
-				ExtAppWebSiteWizard extAppWebSiteWizard = this;
-				ExtAppInfo extAppInfo = new ExtAppInfo();
-				extAppInfo.ProjectName = replacementsDictionary["$projectname$"];
-				extAppInfo.TargetLocation = replacementsDictionary["$destinationdirectory$"];
-				extAppInfo.ProjectLocation = text;
-				extAppInfo.SolutionLocation = solutionDir;
-				extAppWebSiteWizard._extAppInfo = extAppInfo;
+				_extAppInfo = new ExtAppInfo();
+				_extAppInfo.ProjectName = replacementsDictionary["$projectname$"];
+				_extAppInfo.TargetLocation = replacementsDictionary["$destinationdirectory$"];
+				_extAppInfo.ProjectLocation = destinationDirectory;
+				_extAppInfo.SolutionLocation = solutionDir;
 				_extAppInfo = form.ViewModel.GetFormData(_extAppInfo);
 				_extAppInfo.Validate();
 			}
@@ -126,8 +124,8 @@ namespace Lannera.VSPlugin.Wizards.Source
 			{
 				MethodExecutionArgs args = new MethodExecutionArgs(null, null);
 				_template.Start(_extAppInfo, new ProjectAdapter(project));
-				VsWebSite.VSWebSite vSWebSite = project.Object as VsWebSite.VSWebSite;
-				vSWebSite.Refresh();
+				VsWebSite.VSWebSite webSite = project.Object as VsWebSite.VSWebSite;
+				webSite.Refresh();
 				ExtAppWebSiteWizardAspects.ProjectFinishedMixpanel.OnSuccess(args);
 			}
 			catch (Exception exception)
