@@ -31,10 +31,10 @@ namespace Lannera.VSPlugin.Wizards.Source.UI
 
         private void CmdLocationButton_Click(object sender, RoutedEventArgs e)
         {
-            var openFileDialog = new VistaFolderBrowserDialog();
-            if (openFileDialog.ShowDialog(this) == true)
+            var folderBrowserDialog = new VistaFolderBrowserDialog();
+            if (folderBrowserDialog.ShowDialog(this) == true)
             {
-                CmdLocation.Text = openFileDialog.SelectedPath;
+                CmdLocation.Text = folderBrowserDialog.SelectedPath;
             }
         }
 
