@@ -82,15 +82,15 @@ namespace Lannera.VSPlugin.Wizards.Source.Utils
 
             var fileBasename = Regex.Replace(Path.GetFileNameWithoutExtension(fullPath), @"\s+", "");
             appNamespace += (string.IsNullOrEmpty(appNamespace) ? "" : ".") + fileBasename;
-            var textDoc = projectItem.Document.Selection as TextSelection;
+            var selection = projectItem.Document.Selection as TextSelection;
 
-            if (textDoc != null)
+            if (selection != null)
             {
-                textDoc.SelectAll();
-                var docText = textDoc.Text;
-                textDoc.Delete();
+                selection.SelectAll();
+                var docText = selection.Text;
+                selection.Delete();
                 docText = docText.Replace("$appnamespace$", appNamespace);
-                textDoc.Insert(docText);
+                selection.Insert(docText);
             }
 
             projectItem.Save();
