@@ -50,8 +50,8 @@ namespace Lannera.VSPlugin.Wizards.Source
             }
 
             var wizardForm = new AppWizardForm(_extAppInfo.TargetLocation);
-            bool? showModal = wizardForm.ShowModal();
-            if (showModal == false || showModal == null)
+            bool? dialogResult = wizardForm.ShowModal();
+            if (dialogResult != true)
             {
                 projectItem.Delete();
                 throw new WizardBackoutException(Errors.ProjectGenerationCancelled);

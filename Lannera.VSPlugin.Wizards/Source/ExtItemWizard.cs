@@ -76,7 +76,7 @@ namespace Lannera.VSPlugin.Wizards.Source
                 return;
 
             var result = new VSThemedMessageDialog(Texts.CreateSassForView, true).ShowDialog();
-            if(!result.GetValueOrDefault() || ! result.HasValue)
+            if (result != true)
                 return;
 
             var sassFile = _extService.CreateSassFileForView(item.FullName);

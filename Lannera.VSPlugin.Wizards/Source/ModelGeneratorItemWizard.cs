@@ -44,7 +44,7 @@ namespace Lannera.VSPlugin.Wizards.Source
         {
             var modelGeneratorForm = new ModelGeneratorForm();
             var dialogResult = modelGeneratorForm.ShowModal();
-            if (!dialogResult.GetValueOrDefault() || !dialogResult.HasValue)
+            if (dialogResult != true)
             {
                 throw new WizardBackoutException();
             }
