@@ -50,14 +50,14 @@ namespace Lannera.VSPlugin.Wizards.Source
 
             var form = new ViewPackageForm();
             var shouldCreate = form.ShowModal();
-            if (!(shouldCreate == true))
+            if (shouldCreate != true)
             {
                 throw new WizardBackoutException(Errors.ViewPackageCreationCancelled);
             }
 
             _viewPackage = form.GetFormData(_viewPackage);
             replacementsDictionary["$packagename$"] = _viewPackage.Name;
-            replacementsDictionary["$camelcasepackagename$"] = Core.Source.Utils.StringUtils.ToCamelcase(_viewPackage.Name);
+            replacementsDictionary["$camelcasepackagename$"] = _viewPackage.Name.ToCamelcase();
             replacementsDictionary["$safeitemnamelower$"] = replacementsDictionary["$safeitemname$"].ToLower();
             replacementsDictionary["$itempath$"] = _viewPackage.Path;
         }
