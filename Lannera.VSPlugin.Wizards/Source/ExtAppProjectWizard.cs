@@ -45,8 +45,8 @@ namespace Lannera.VSPlugin.Wizards.Source
 			var solutionDirPath = replacementsDictionary["$solutiondirectory$"];
 			var targetLocationDirPath = Path.Combine(destDirPath, "Lannera");
 			var form = new AppWizardForm(targetLocationDirPath);
-			var isSucceed = form.ShowModal();
-			if (isSucceed == null || !isSucceed.Value)
+			var dialogResult = form.ShowModal();
+			if (dialogResult != true)
 			{
 				WizardUtils.CleanCancelledProject(destDirPath, solutionDirPath);
 				throw new WizardBackoutException();
