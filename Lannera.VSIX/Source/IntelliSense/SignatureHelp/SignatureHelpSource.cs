@@ -15,7 +15,7 @@ namespace Lannera.VSIX.Source.IntelliSense.SignatureHelp
 	internal class SignatureHelpSource : ISignatureHelpSource
 	{
 		[Inject]
-		private IParserClient _parserClient { get; set; } // using [Import] rather than constructor-injection due to the MEF export used by the factory
+		private IParserClient _parserClient { get; set; } // using [Inject] rather than constructor-injection due to the MEF export used by the factory
 
 		private readonly SignatureHelpSourceProvider _provider;
 		private readonly ITextBuffer _textBuffer;
@@ -42,10 +42,10 @@ namespace Lannera.VSIX.Source.IntelliSense.SignatureHelp
 			ITrackingSpan applicableToSpan = _textBuffer.CurrentSnapshot.CreateTrackingSpan(CreateMethodSpan(position, snapshot), SpanTrackingMode.EdgeInclusive, TrackingFidelityMode.Forward);
 			_parserClient.UpdateFile(VSIXPackage.CurrentFileName, _textBuffer.CurrentSnapshot.GetText());
 
-			ISignature create = new SignatureFactory().CreateSignature(position - i, applicableToSpan);
+			ISignature signature = new SignatureFactory().CreateSignature(position - i, applicableToSpan);
 			signatures.Clear();
-			if (create != null)
-				signatures.Add(create);
+			if (signature != null)
+				signatures.Add(signature);
 		}
 
 		public ISignature GetBestMatch([NotNull] ISignatureHelpSession session)
