@@ -62,7 +62,7 @@ namespace Lannera.VSIX.Source.Adapters
             if (!_outputPanes.TryGetValue(paneName, out paneGuid))
             {
                 paneGuid = Guid.NewGuid();
-                outputWindow.CreatePane(ref paneGuid, paneName, Convert.ToInt32(1), Convert.ToInt32(1));
+                outputWindow.CreatePane(ref paneGuid, paneName, 1, 1);
 
                 _outputPanes[paneName] = paneGuid;
             }
