@@ -66,10 +66,10 @@ namespace Lannera.VSIX.Source.Menus
         {
             try
             {
-                var lanneraConfigDir = Path.Combine(_solution.SolutionFolder, ".lannera\\ide", "config.json");
-                if (File.Exists(lanneraConfigDir))
+                var ideConfigPath = Path.Combine(_solution.SolutionFolder, ".lannera\\ide", "config.json");
+                if (File.Exists(ideConfigPath))
                 {
-                    VsShellUtilities.OpenDocument(ServiceProvider, lanneraConfigDir);
+                    VsShellUtilities.OpenDocument(ServiceProvider, ideConfigPath);
                 }
             }
             catch (Exception exception)
@@ -117,8 +117,8 @@ namespace Lannera.VSIX.Source.Menus
                     return;
             
                 command.Visible = false;
-                var lanneraConfigDir = Path.Combine(_solution.SolutionFolder, ".lannera\\ide", "config.json");
-                command.Visible = File.Exists(lanneraConfigDir);
+                var ideConfigPath = Path.Combine(_solution.SolutionFolder, ".lannera\\ide", "config.json");
+                command.Visible = File.Exists(ideConfigPath);
                 return;
             }
             catch (Exception exception)
