@@ -38,7 +38,7 @@ namespace Lannera.VSIX.UI
         {
             var folderDialog = new VistaFolderBrowserDialog();
             var result = folderDialog.ShowDialog(this);
-            if (result.GetValueOrDefault() && result.HasValue)
+            if (result == true)
             {
                 cmdLocation.Text = folderDialog.SelectedPath;
             }
