@@ -27,10 +27,10 @@ using System.Runtime.InteropServices;
 namespace Lannera.VSIX
 {
     /// <summary>
-    /// VSIXPackage is the class that defines the metadata involinvg into the extension of the Visual Studio.
+    /// VSIXPackage is the class that defines the metadata involved in the extension of the Visual Studio.
     /// </summary>
     /// <remarks>
-    /// The minimum requirement for a class to be consideren a valid package for Visual Studio
+    /// The minimum requirement for a class to be considered a valid package for Visual Studio
     /// is to implement the IVsPackage interface and register itself with the shell.
     /// This package uses the helper classes defined inside the Managed Package Framework (MPF)
     /// to do it:
