@@ -33,7 +33,8 @@ namespace PostSharp.ImplementationDetails_b4a4f77f
 
     /// <summary>
     /// Initializes the aspects of the woven WorkspaceWizardViewModel.AddSdkToWorkspace setter:
-    /// one raises PropertyChanged for the property itself, the other for SdkLocation, whose validation depends on it.
+    /// NotifyAddSdkToWorkspaceChanged raises PropertyChanged for the property itself, NotifySdkLocationChanged for
+    /// SdkLocation, whose validation depends on it.
     /// </summary>
     [System.Diagnostics.DebuggerNonUserCode]
     internal static class PostSharpInitializer
